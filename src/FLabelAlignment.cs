@@ -1,0 +1,2 @@
+// Alignment when blitting text
+public enum FLabelAlignment { Center, Left, Right, Custom }

@@ -1,0 +1,8 @@
+/// <summary>
+/// Lerp interpolates linearly, while Slerp interpolates along an arc.
+/// </summary>
+public enum GoSmoothingType
+{
+	Lerp,
+	Slerp
+}

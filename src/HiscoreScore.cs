@@ -1,0 +1,132 @@
+using System;
+
+/// <summary>
+/// A single high-score entry. Its text form is "score,name,time,ticks", so a comma inside a name
+/// would break parsing.
+/// </summary>
+public class HiscoreScore
+{
+    private int score;
+    private string name;
+    /// <summary>
+    /// -1 means no time was recorded.
+    /// </summary>
+    private float time = -1f;
+    private long _dateTime;
+    
+    public HiscoreScore()
+    {
+    }
+
+    public HiscoreScore(int score, string name, float time, long dateTime)
+        : this()
+    {
+        SetScore(score);
+        SetName(name);
+        SetTime(time);
+        SetDateTime(dateTime);
+    }
+
+    public int GetScore()
+    {
+        return score;
+    }
+
+    public void SetScore(int score)
+    {
+        this.score = score;
+    }
+
+    public string GetName()
+    {
+        return name;
+    }
+
+    public void SetName(string name)
+    {
+        this.name = name;
+
+        // An empty name becomes a single space. A null name throws here.
+        if(name.Length == 0)
+        {
+            this.name = " ";
+        }
+    }
+
+    public float GetTime()
+    {
+        return time;
+    }
+
+    public void SetTime(float time)
+    {
+        this.time = time;
+    }
+
+    /// <summary>
+    /// The value is held as DateTime ticks. The -1 default that FromString uses would throw in the
+    /// DateTime constructor.
+    /// </summary>
+    public DateTime GetDateTime()
+    {
+        return new DateTime(_dateTime);
+    }
+
+    public void SetDateTime(long dateTime)
+    {
+        _dateTime = dateTime;
+    }
+
+    public override string ToString()
+    {
+        return score + "," + name + "," + time + "," + _dateTime;
+    }
+
+    /// <summary>
+    /// Fields missing from the end of the string fall back to " ", -1 and -1. A score field that
+    /// cannot be parsed throws, and Single.Parse uses the current culture.
+    /// </summary>
+    public static HiscoreScore FromString(string s)
+    {
+        HiscoreScore hiscoreScore = null;
+
+        char[] delim = { ',' };
+        string[] parts = s.Split(delim);
+        
+        int score = Int32.Parse(parts[0]);
+        string name = null;
+        float t = -1f;
+        long dateTime = -1L;
+
+        if (parts.Length > 1)
+        {
+            name = parts[1];
+        }
+        else
+        {
+            name = " ";
+        }
+
+        if (parts.Length > 2)
+        {
+            t = Single.Parse(parts[2]);
+        }
+        else
+        {
+            t = -1f;
+        }
+
+        if (parts.Length > 3)
+        {
+            dateTime = Int64.Parse(parts[3]);
+        }
+        else
+        {
+            dateTime = -1L;
+        }
+
+        hiscoreScore = new HiscoreScore(score, name, t, dateTime);
+
+        return hiscoreScore;
+    }
+}

@@ -1,0 +1,6 @@
+public interface Stylable {
+	/// <summary>
+	/// Applies a Style object to this element.
+	/// </summary>
+	void	SetStyle( Style style );
+}
