@@ -1,0 +1,143 @@
+// Stand-in for UnityEngine's value types (Vector2, Vector3, Color, Rect, Mathf, Quaternion, Matrix4x4):
+// the members the game calls, computed for real.
+using System;
+
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public void Set(float x, float y) { this.x = x; this.y = y; }
+
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+
+		public Vector2 normalized
+		{
+			get
+			{
+				float m = magnitude;
+				return m > 1E-05f ? new Vector2(x / m, y / m) : new Vector2(0, 0);
+			}
+		}
+
+		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+		public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
+		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+
+		public override bool Equals(object other) { return other is Vector2 && this == (Vector2)other; }
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+		public override string ToString() { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ")"; }
+	}
+
+	public struct Vector3
+	{
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+	}
+
+	public struct Color
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color black { get { return new Color(0, 0, 0, 1); } }
+		public static Color red { get { return new Color(1, 0, 0, 1); } }
+	}
+
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+		public float xMin { get { return x; } }
+		public float yMin { get { return y; } }
+		public float xMax { get { return x + width; } }
+		public float yMax { get { return y + height; } }
+
+		public bool Contains(Vector2 point)
+		{
+			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+		}
+	}
+
+	public static class Mathf
+	{
+		public const float PI = (float)Math.PI;
+
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+	}
+
+	public struct Quaternion
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
+	}
+
+	/// <summary>A 4x4 matrix, row-major in m[row, column].</summary>
+	public struct Matrix4x4
+	{
+		private float[,] _m;
+
+		public float this[int row, int column]
+		{
+			get { return _m == null ? 0 : _m[row, column]; }
+		}
+
+		/// <summary>Translation times rotation times scale.</summary>
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			float x = q.x, y = q.y, z = q.z, w = q.w;
+			float[,] r = {
+				{ 1 - 2 * (y * y + z * z), 2 * (x * y - z * w), 2 * (x * z + y * w) },
+				{ 2 * (x * y + z * w), 1 - 2 * (x * x + z * z), 2 * (y * z - x * w) },
+				{ 2 * (x * z - y * w), 2 * (y * z + x * w), 1 - 2 * (x * x + y * y) } };
+			float[] scale = { s.x, s.y, s.z };
+			float[] translation = { pos.x, pos.y, pos.z };
+			Matrix4x4 result = new Matrix4x4 { _m = new float[4, 4] };
+			for (int row = 0; row < 3; row++)
+			{
+				for (int column = 0; column < 3; column++)
+				{
+					result._m[row, column] = r[row, column] * scale[column];
+				}
+				result._m[row, 3] = translation[row];
+			}
+			result._m[3, 3] = 1;
+			return result;
+		}
+	}
+}
