@@ -1,3 +1,4 @@
+using Daldenix;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using System.Collections;
@@ -404,6 +405,7 @@ public class CyberspaceDefenderBehaviour : MonoBehaviour
             }
 
             currentLevel = restoredSaveGame.level;
+            Preferences.SetSelectedLevelName(currentLevel.GetName());
             playerGameData = restoredSaveGame.playerGameData;
 
             // Set directly because ShowScreen would return early if the game screen were already

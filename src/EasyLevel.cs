@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class EasyLevel : BaseLevel
 {
-	private CreepWaveSequence creepWaveSequence;
-	
     /// <summary>
     /// Creates a new EasyLevel.
     /// </summary>
@@ -24,12 +22,12 @@ public class EasyLevel : BaseLevel
 	/// Gets the CreepWaveSequence for this level. The max life multiplier is 0.5f and the power bounty multiplier is 2f.
 	/// </summary>
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (creepWaveSequence == null) {
+		if (fw == null) {
 			// Life multiplier 0.5 and bounty multiplier 2 make creeps weaker and kills worth more.
 			// The sequence is built on the first call and reused after that.
-			creepWaveSequence = new DefaultCreepWaveSequence(board, 0.5f, 2f);
+			fw = new DefaultCreepWaveSequence(board, 0.5f, 2f);
 		}
-		return creepWaveSequence;
+		return fw;
 	}
 	
 	/// <summary>

@@ -485,6 +485,13 @@ public class ArmourPiercingCreepEffect : BaseCreepEffect
 {
 	protected float armourPiercingFactor;
 	
+	/// <summary>
+	/// The parameterless constructor leaves the factor at 0 until Load sets it.
+	/// </summary>
+	public ArmourPiercingCreepEffect() : base()
+	{
+	}
+	
 	public ArmourPiercingCreepEffect(float armourPiercingFactor) : base()
 	{
 		this.armourPiercingFactor = armourPiercingFactor;

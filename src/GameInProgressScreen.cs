@@ -202,6 +202,14 @@ public class GameInProgressScreen : BaseScreen
 			return;
 		}
 		
+		foreach (KeyCode key in new KeyCode[] { KeyCode.S, KeyCode.U, KeyCode.N, KeyCode.D })
+		{
+			if (Input.GetKeyDown(key))
+			{
+				HandleKeyDown(key);
+			}
+		}
+		
 		CyberspaceDefenderBehaviour.INSTANCE.playerGameData.totalGameTime += Time.deltaTime;
 		
 		DoLevelUpdate(Time.deltaTime);

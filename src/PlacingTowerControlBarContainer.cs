@@ -102,6 +102,8 @@ public class PlacingTowerControlBarContainer : FContainer
 		
 		if (placingTower != null)
 		{
+			towerIsPositioned = false;
+			
 			towerIconSprite.SetElementByName(Towers.GetIconElementName(placingTower));
 			towerIconSprite.isVisible = true;
 			
@@ -137,8 +139,7 @@ public class PlacingTowerControlBarContainer : FContainer
 			messageLabel.text = "PLACE TOWER";
 		}
 		
-		// This flag is never cleared in this class, so it stays set for later towers on the same
-		// bar.
+		// SetPlacingTower clears the flag for each new tower.
 		towerIsPositioned = true;
 	}
 	

@@ -51,6 +51,7 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 	}
 
 	public struct Color
@@ -77,10 +78,11 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
+		// Setting one edge keeps the opposite edge where it is.
+		public float xMin { get { return x; } set { width += x - value; x = value; } }
+		public float yMin { get { return y; } set { height += y - value; y = value; } }
+		public float xMax { get { return x + width; } set { width = value - x; } }
+		public float yMax { get { return y + height; } set { height = value - y; } }
 
 		public bool Contains(Vector2 point)
 		{
@@ -95,6 +97,14 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
+		public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
+		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		/// <summary>Halves round to the even number, as in Unity.</summary>
+		public static float Round(float f) { return (float)Math.Round(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 	}
 
 	public struct Quaternion

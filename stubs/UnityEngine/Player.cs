@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
 
 namespace UnityEngine
@@ -61,7 +62,15 @@ namespace UnityEngine
 		private static void Call(MonoBehaviour behaviour, string method)
 		{
 			MethodInfo m = behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m != null) m.Invoke(behaviour, null);
+			if (m == null) return;
+			try
+			{
+				m.Invoke(behaviour, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			}
 		}
 
 		/// <summary>One frame of 1/60 s, then the frame's touches and keys are cleared.</summary>

@@ -1,0 +1,2 @@
+public class Heading1 : TextElement {
+}

@@ -1,0 +1,2 @@
+public class Heading2 : TextElement {
+}

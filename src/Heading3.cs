@@ -1,0 +1,2 @@
+public class Heading3 : TextElement {
+}

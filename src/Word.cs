@@ -1,0 +1,21 @@
+/// <summary>
+/// One word, or the single space between two words. scalingFactor multiplies the browser's
+/// default text scale.
+/// </summary>
+public class Word {
+	public string text;
+	public float scalingFactor = 1f;
+	public string fontName;
+	public BrowserFontStyle fontStyle;
+
+	public void SetFont(string fontName, bool bold, bool italic) {
+		this.fontName = fontName;
+		fontStyle = BrowserFontStyle.NORMAL;
+		if (bold) {
+			fontStyle |= BrowserFontStyle.BOLD;
+		}
+		if (italic) {
+			fontStyle |= BrowserFontStyle.ITALIC;
+		}
+	}
+}

@@ -1,0 +1,153 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class AnimationTests
+{
+	private static int CountSprites(string prefix)
+	{
+		return Player.ScreenText().Split('\n').Count(line => line.StartsWith("sprite " + prefix));
+	}
+
+	[Fact]
+	public void ChoosingALevelSendsWispsRoundItsButtonThatLiveTheirTimeOnce()
+	{
+		Player.Boot();
+		Player.Tap(128, 140);
+		int wisps = CountSprites("wisp_");
+		Assert.True(wisps > 0);
+
+		// Wisps live at least one second; updated twice a frame they would be gone by now.
+		Player.Wait(0.9f);
+		Assert.Equal(wisps, CountSprites("wisp_"));
+		Player.Wait(1.2f);
+		Assert.Equal(0, CountSprites("wisp_"));
+	}
+
+	[Fact]
+	public void AKilledCreepLeavesAPopAndWispsThatVanish()
+	{
+		Player.Boot();
+		Player.Tap(120, -264);
+		Player.Key(KeyCode.N);
+		Player.Wait(3);
+		Creep creep = CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetBoard().GetCreepList()[0];
+
+		Assert.True(creep.Hit(100000, 1));
+		Player.Frame();
+		Assert.Equal(1, CountSprites("pop_"));
+		Assert.True(CountSprites("wisp_") > 0);
+
+		Player.Wait(2.1f);
+		Assert.Equal(0, CountSprites("pop_") + CountSprites("wisp_"));
+	}
+
+	[Fact]
+	public void RechargerPaysWithARisingWordThatGoesBeforeTheNext()
+	{
+		Player.Boot();
+		Player.Tap(120, -264);
+		Player.Tap(132, -264);
+		Player.Tap(0, 0);
+		Player.Tap(60, -264);
+		int frames = 0;
+		while (!Player.ScreenText().Contains("label \"+1\"") && frames++ < 300)
+			Player.Frame();
+
+		Regex word = new Regex("label \"\\+1\" \\((-?\\d+), (-?\\d+)\\)");
+		MatchCollection first = word.Matches(Player.ScreenText());
+		Assert.Single(first);
+		float y = float.Parse(first[0].Groups[2].Value);
+
+		Player.Wait(1);
+		MatchCollection risen = word.Matches(Player.ScreenText());
+		Assert.Single(risen);
+		Assert.Equal(y + 20, float.Parse(risen[0].Groups[2].Value), 0);
+
+		// The next payment comes two seconds after the first, and the first word is gone by then.
+		Player.Wait(1.5f);
+		Assert.Single(word.Matches(Player.ScreenText()));
+	}
+
+	[Fact]
+	public void PlayOnceHoldsItsLastFrameWhileLoopingWrapsRound()
+	{
+		Player.Boot();
+		FSprite sprite = new FSprite("cursor1");
+		FSpriteAnimator once = new FSpriteAnimator(GameInProgressScreen.CURSOR_ANIMATION, 1);
+		once.target = sprite;
+		FSpriteAnimator loop = new FSpriteAnimator(GameInProgressScreen.CURSOR_ANIMATION);
+
+		once.Update(0.25f);
+		loop.Update(0.25f);
+		Assert.Equal("cursor3", once.GetCurrentFrame());
+		Assert.Equal("cursor3", loop.GetCurrentFrame());
+
+		once.Update(0.2f);
+		loop.Update(0.2f);
+		Assert.True(once.IsFinished());
+		Assert.Equal("cursor4", sprite.element.name);
+		Assert.False(loop.IsFinished());
+		Assert.Equal("cursor1", loop.GetCurrentFrame());
+
+		once.Update(1);
+		Assert.Equal("cursor4", once.GetCurrentFrame());
+		Assert.Equal(once.animation.totalDuration, once.currentTime);
+
+		once.Rewind();
+		Assert.False(once.IsFinished());
+		Assert.Equal("cursor1", sprite.element.name);
+	}
+
+	[Fact]
+	public void SkipToTimeShowsTheFrameForThatTimeFromTheStart()
+	{
+		Player.Boot();
+		FSprite sprite = new FSprite("turret_gun5_reloading_1");
+		FSpriteAnimator charge = new FSpriteAnimator(RechargerTower.TURRET_RECHARING_ANIMATION, 1);
+		charge.target = sprite;
+
+		charge.SkipToTime(1.0f);
+		Assert.Equal("turret_gun5_reloading_6", sprite.element.name);
+		charge.SkipToTime(0.1f);
+		Assert.Equal("turret_gun5_reloading_1", sprite.element.name);
+		charge.SkipToTime(3);
+		Assert.Equal("turret_gun5_reloading_11", sprite.element.name);
+		Assert.True(charge.IsFinished());
+		charge.SkipToTime(0.5f);
+		Assert.Equal("turret_gun5_reloading_3", sprite.element.name);
+		Assert.False(charge.IsFinished());
+
+		FSpriteAnimator loop = new FSpriteAnimator(RechargerTower.TURRET_RECHARING_ANIMATION);
+		loop.SkipToTime(2.1f);
+		Assert.Equal("turret_gun5_reloading_1", loop.GetCurrentFrame());
+	}
+
+	[Fact]
+	public void CreepFaceHoldsItsLastFrameThroughThePauseThenPlaysAgain()
+	{
+		Player.Boot();
+		FSpriteAnimator face = new SporadicRepeatingFSpriteAnimator(GameInProgressScreen.CURSOR_ANIMATION, 0.3f, 0.6f);
+
+		face.Update(0.45f);
+		face.Update(0.29f);
+		Assert.Equal("cursor4", face.GetCurrentFrame());
+		face.Update(0.35f);
+		Assert.False(face.IsFinished());
+	}
+
+	[Fact]
+	public void ProgressBarShowsTheNearestFrameForAClampedProportion()
+	{
+		Player.Boot();
+		ProgressBarFContainer bar = new ProgressBarFContainer("health_bar_", 20);
+
+		bar.SetProportion(-0.5f);
+		Assert.Equal("health_bar_1", bar.sprite.element.name);
+		bar.SetProportion(0.5f);
+		Assert.Equal("health_bar_11", bar.sprite.element.name);
+		bar.SetProportion(1.5f);
+		Assert.Equal("health_bar_20", bar.sprite.element.name);
+	}
+}

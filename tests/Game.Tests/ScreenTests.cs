@@ -1,0 +1,232 @@
+using UnityEngine;
+using Xunit;
+
+public class ScreenTests
+{
+	// Control positions as the screens lay them out (stage coordinates).
+	static readonly Vector2 HELP = UIConstants.SCORE_BAR_LEFT_BUTTON_POS;
+	static readonly Vector2 GEARS = UIConstants.SCORE_BAR_RIGHT_BUTTON_POS;
+	static readonly Vector2 WAVES = UIConstants.SCORE_BAR_POS;
+	static readonly Vector2 BAR_1 = new Vector2(-180, -264);
+	static readonly Vector2 BAR_2 = new Vector2(-60, -264);
+	static readonly Vector2 BAR_3 = new Vector2(60, -264);
+	static readonly Vector2 BAR_4 = new Vector2(180, -264);
+	static readonly Vector2 PLAY = new Vector2(120, -264);
+	static readonly Vector2 DIALOG_CLOSE = new Vector2(190, 222);
+	static readonly Vector2 ABANDON = new Vector2(0, 4);
+	static readonly Vector2 BOARD = new Vector2(-100, 100);
+	static readonly Vector2 PLACED_TOWER = new Vector2(-96, 156);
+
+	static void Tap(Vector2 p)
+	{
+		Player.Tap(p.x, p.y);
+	}
+
+	static FLabel FindLabel(FContainer container, string text)
+	{
+		for (int i = 0; i < container.GetChildCount(); i++)
+		{
+			FNode node = container.GetChildAt(i);
+			if (node is FLabel && ((FLabel)node).text == text) return (FLabel)node;
+			FLabel found = node is FContainer ? FindLabel((FContainer)node, text) : null;
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	static void StartGameAndAbandonIt()
+	{
+		Tap(PLAY);
+		Tap(GEARS);
+		Player.Wait(0.5f);
+		Tap(ABANDON);
+		Player.Wait(0.5f);
+	}
+
+	[Fact]
+	public void LevelSelectIgnoresTapsUnderADialogAndPlayStartsTheSelectedLevel()
+	{
+		Player.Boot();
+		Tap(HELP);
+		Player.Tap(-128, 140);
+		Tap(PLAY);
+		Assert.Equal(Levels.NORMAL_LEVEL_NAME, Preferences.GetSelectedLevelName());
+		Assert.Contains("sprite select_easy", Player.ScreenText());
+
+		Tap(DIALOG_CLOSE);
+		Player.Wait(0.5f);
+		Tap(PLAY);
+
+		string screen = Player.ScreenText();
+		Assert.DoesNotContain("sprite select_easy", screen);
+		Assert.Contains("label \"SCORE\"", screen);
+		Assert.Equal(Levels.NORMAL_LEVEL_NAME, CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetName());
+	}
+
+	[Fact]
+	public void ScoreBarMutesPausesAndSendsTheNextWave()
+	{
+		Player.Boot();
+		Tap(PLAY);
+		Assert.Contains("sprite button_icon_sound", Player.ScreenText());
+
+		Tap(HELP);
+		Assert.True(Preferences.IsMuteSound());
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Contains("sprite button_icon_mute", Player.ScreenText());
+		Assert.DoesNotContain("sprite button_icon_sound", Player.ScreenText());
+
+		Assert.DoesNotContain("3/50", Player.ScreenText());
+		Tap(WAVES);
+		Player.Frame();
+		Assert.Contains("label \"3/50\\nMUTATOR\"", Player.ScreenText());
+
+		Tap(GEARS);
+		float time = CyberspaceDefenderBehaviour.INSTANCE.playerGameData.totalGameTime;
+		Player.Wait(1f);
+		Assert.Contains("label \"PAUSED\"", Player.ScreenText());
+		Assert.Equal(time, CyberspaceDefenderBehaviour.INSTANCE.playerGameData.totalGameTime);
+	}
+
+	[Fact]
+	public void TowerBarShowsUnaffordableCostsInRedAndRefusesThemWithAToast()
+	{
+		Player.Boot();
+		Tap(PLAY);
+		Player.Frame();
+		Assert.Equal(Color.white, FindLabel(Futile.stage, "5").color);
+		Assert.Equal(Color.red, FindLabel(Futile.stage, "100").color);
+
+		Player.Tap(66, -264);
+		Assert.Contains("label \"MD5 HASH\"", Player.ScreenText());
+		Tap(BOARD);
+		Player.Wait(0.5f);
+		Assert.Contains("label \"REQUIRES 100 POWER!\"", Player.ScreenText());
+		Assert.Empty(CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetBoard().GetTowerList());
+	}
+
+	[Fact]
+	public void PlacingAndSelectedTowerBarsPlaceUpgradeAndSellATower()
+	{
+		Player.Boot();
+		Tap(BAR_1);
+		Player.Wait(0.5f);
+		Player.Tap(0, 66);
+		Tap(DIALOG_CLOSE);
+		Player.Wait(0.5f);
+		Tap(PLAY);
+
+		// Tap mode: a board tap positions the tower, PLACE builds it; a new tower (here after a
+		// cancel) must be positioned again first.
+		Player.Tap(-198, -264);
+		Tap(BOARD);
+		Assert.Contains("label \"PLACE TOWER\"", Player.ScreenText());
+		Tap(BAR_1);
+		Player.Tap(-198, -264);
+		Assert.Contains("label \"SELECT TOWER POSITION...\"", Player.ScreenText());
+		Tap(BAR_3);
+		Player.Frame();
+		Board board = CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetBoard();
+		Assert.Empty(board.GetTowerList());
+		Tap(BOARD);
+		Tap(BAR_3);
+		Player.Frame();
+		Assert.Single(board.GetTowerList());
+		Assert.Equal(45, CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power);
+
+		Tap(PLACED_TOWER);
+		Player.Frame();
+		Assert.Contains("label \"UPGRADE\"", Player.ScreenText());
+		Tap(PLAY);
+		Player.Frame();
+		Assert.Contains("label \"UPGRADING...\"", Player.ScreenText());
+		Assert.Equal(40, CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power);
+		Player.Wait(3f);
+		Tap(BAR_2);
+		Player.Frame();
+		Assert.Contains("label \"SELLING...\"", Player.ScreenText());
+		Player.Wait(5f);
+		Assert.Empty(board.GetTowerList());
+		Assert.Contains("sprite control_tower_button", Player.ScreenText());
+	}
+
+	[Fact]
+	public void GameOverShowsTheResultAndItsBarLeadsOn()
+	{
+		Player.Boot();
+		StartGameAndAbandonIt();
+
+		string screen = Player.ScreenText();
+		Assert.Contains("sprite defeat", screen);
+		Assert.Contains("label \"NORMAL (PAR TIME 25:00)\"", screen);
+		Assert.Contains("label \"BEAT LEVEL FOR TIME BONUS!\"", screen);
+		Assert.Contains("label \"DOWNLOAD\\nA NEW APP\\nFROM OUR\\nSPONSOR!\"", screen);
+
+		Tap(BAR_4);
+		Assert.Contains("label \"SCORE\"", Player.ScreenText());
+		Tap(GEARS);
+		Player.Wait(601f);
+		Tap(ABANDON);
+		Player.Wait(0.5f);
+		Assert.True(CyberspaceDefenderBehaviour.INSTANCE.IsTimeForInterstitial());
+		Tap(BAR_3);
+		Assert.False(CyberspaceDefenderBehaviour.INSTANCE.IsTimeForInterstitial());
+		Assert.Contains("sprite select_easy", Player.ScreenText());
+
+		StartGameAndAbandonIt();
+		Tap(BAR_2);
+		Assert.Contains("sprite highscores", Player.ScreenText());
+	}
+
+	[Fact]
+	public void HighscoresListTheSelectedLevelsTableAndLeadBackOrIntoAGame()
+	{
+		Player.Boot();
+		Player.Tap(128, 140);
+		Tap(BAR_2);
+
+		string screen = Player.ScreenText();
+		Assert.Contains("label \"1.\" (-192, 60)", screen);
+		Assert.Contains("label \"10.\" (-192, -156)", screen);
+		Assert.Contains("label \"" + Levels.GetLevelTitleByName(Levels.HARD_LEVEL_NAME) + "\"", screen);
+		Player.Wait(1f);
+		Assert.Contains("label \"AAA\" (-72, 60)", Player.ScreenText());
+		Assert.Contains("label \"10000\" (192, 60)", Player.ScreenText());
+
+		Tap(BAR_1);
+		Player.Wait(0.5f);
+		Assert.Contains("label \"OPTIONS\" (0, 222)", Player.ScreenText());
+		Tap(DIALOG_CLOSE);
+		Player.Wait(0.5f);
+
+		Tap(BAR_2);
+		Assert.Contains("sprite select_hard_highlighted", Player.ScreenText());
+		Tap(BAR_2);
+		Tap(PLAY);
+		Assert.Equal(Levels.HARD_LEVEL_NAME, CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetName());
+	}
+
+	[Fact]
+	public void AButtonFiresOnlyOnAReleaseOverItAndNotWhileHidden()
+	{
+		Player.Boot();
+		Player.Down(PLAY.x, PLAY.y);
+		Player.Up(PLAY.x, 0);
+		Assert.Contains("sprite select_easy", Player.ScreenText());
+
+		Player.Down(PLAY.x, PLAY.y);
+		Player.Move(PLAY.x + 100, PLAY.y + 20);
+		Player.Up(PLAY.x + 100, PLAY.y + 20);
+		Assert.DoesNotContain("sprite select_easy", Player.ScreenText());
+
+		// The hidden placing bar's wide PLACE button lies over SELL of the selected-tower bar.
+		Player.Tap(-198, -264);
+		Tap(BOARD);
+		Player.Frame();
+		Tap(PLACED_TOWER);
+		Player.Frame();
+		Tap(BAR_2);
+		Player.Frame();
+		Assert.Contains("label \"SELLING...\"", Player.ScreenText());
+	}
+}
