@@ -530,12 +530,24 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void AReusedFinderForgetsItsLastSearchAndFindsTheShortestWalk()
+	public void AReusedFinderForgetsItsLastSearch()
 	{
-		BoardMap map = new BoardMap(20, 20);
-		PathFinder finder = new AStarPathFinder(map, 1000, true);
+		PathFinder finder = new AStarPathFinder(new BoardMap(20, 20), 1000, true);
 		Assert.Equal(20, finder.findPath(null, 0, 0, 19, 19).getLength());
 		Assert.Equal(20, finder.findPath(null, 19, 0, 0, 19).getLength());
-		Assert.Equal(8 * Mathf.Sqrt(2) + 10, WalkingLength(finder.findPath(null, 10, 0, 18, 18)), 3);
+	}
+
+	[Fact]
+	public void PathsAreTheShortestToWalkNotJustTheFewestSteps()
+	{
+		BoardMap map = new BoardMap(7, 7);
+		foreach (int[] tile in new int[][] { new int[] { 0, 6 }, new int[] { 1, 6 }, new int[] { 3, 2 }, new int[] { 3, 3 }, new int[] { 3, 4 }, new int[] { 5, 2 }, new int[] { 5, 6 } })
+		{
+			map.setBlocked(tile[0], tile[1], true);
+		}
+		// Eight steps either way; four of them straight instead of two saves 0.83 of a tile.
+		PathFinderPath path = new AStarPathFinder(map, 1000, true).findPath(null, 0, 0, 6, 6);
+		Assert.Equal(9, path.getLength());
+		Assert.Equal(4 * Mathf.Sqrt(2) + 4, WalkingLength(path), 3);
 	}
 }

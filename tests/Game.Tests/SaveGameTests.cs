@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -18,29 +17,46 @@ public class SaveGameTests
 		loader.LoadSerializableList("t", "l", into);
 	}
 	
-	// The screen without the creeps' face frames, which their animators pick and no save keeps.
-	private static string ScreenWithoutFaces()
+	// What a saved game holds: the player's data, the waves started, the towers and the creeps.
+	private static string Describe(CyberspaceDefenderBehaviour game)
 	{
-		return Regex.Replace(Player.ScreenText(), "sprite face_.*\n", "");
+		PlayerGameData p = game.playerGameData;
+		Board board = game.currentLevel.GetBoard();
+		string text = game.currentLevel.GetName() + " " + p.score + " " + p.power + " " + p.lives + " " + p.totalGameTime +
+			" " + game.currentLevel.GetLevelProgressTracker().GetNextCreepWaveIndex() + "\n";
+		foreach (Tower t in board.GetTowerList())
+		{
+			text += t.GetName() + " " + t.position.x + "," + t.position.y + " " + t.level + " " + t.GetState() +
+				" " + board.GetCreepList().IndexOf(t.selectedTarget) + "\n";
+		}
+		foreach (Creep c in board.GetCreepList())
+		{
+			text += c.GetName() + " " + c.position.x + "," + c.position.y + " " + c.GetCurrentLife() + " " + c.GetMaxSpeed() + "\n";
+		}
+		return text;
 	}
 	
 	[Fact]
 	public void GameInProgressIsSavedAndRestoredInANewRun()
 	{
 		Player.Boot();
-		// PLAY on NORMAL (two entrances), an Antivirus and a Firewall tower, creeps walking in.
-		Player.Run("tap 120 -264\nwait 1\ntap -198 -264\ntap 0 40\ntap -66 -264\ntap -96 -40\nwait 40");
+		// PLAY on NORMAL (two entrances): an Antivirus, upgraded, and a Firewall that has just
+		// slowed a creep of the first wave.
+		Player.Run("tap 120 -264\nwait 1\ntap -198 -264\ntap -24 -12\ntap -66 -264\ntap -72 -108\n" +
+			"tap -24 36\ntap 120 -264\ntap -180 -264\nwait 33.5");
 		Assert.True(CyberspaceDefenderBehaviour.INSTANCE.SaveCurrentGame());
-		Player.Wait(20);
-		string played = ScreenWithoutFaces();
+		string saved = Describe(CyberspaceDefenderBehaviour.INSTANCE);
 		
 		Player.Restart();
-		Player.Tap(-128, 140);
+		Player.Run("tap -128 140");
 		Assert.Equal(Levels.EASY_LEVEL_NAME, Preferences.GetSelectedLevelName());
 		Assert.True(CyberspaceDefenderBehaviour.INSTANCE.RestoreSaveGame());
 		Assert.Equal(Levels.NORMAL_LEVEL_NAME, Preferences.GetSelectedLevelName());
-		Player.Wait(20);
-		Assert.Equal(played, ScreenWithoutFaces());
+		Assert.Equal(saved, Describe(CyberspaceDefenderBehaviour.INSTANCE));
+		
+		// The creeps walk on round the towers and the game ends on the restored level.
+		Player.Wait(60);
+		Assert.Contains("label \"NORMAL (PAR TIME", Player.ScreenText());
 	}
 	
 	[Fact]
