@@ -5,7 +5,7 @@ using UnityEngine;
 /// Words (such as a Recharger's "+N") that move at a set velocity and fade out over their
 /// lifetime. The screens re-parent the one INSTANCE.
 /// </summary>
-public class CyberspaceDefenderWordParticleManager : FContainer {
+public class CyberspaceDefenderWordParticleManager : ParticleManager {
 	public static CyberspaceDefenderWordParticleManager INSTANCE = new CyberspaceDefenderWordParticleManager();
 
 	protected class Word {
@@ -16,22 +16,6 @@ public class CyberspaceDefenderWordParticleManager : FContainer {
 	}
 
 	protected List<Word> wordList = new List<Word>();
-
-	protected override void HandleAddedToStage() {
-		base.HandleAddedToStage();
-		ListenForUpdate(HandleUpdate);
-	}
-
-	protected override void HandleRemovedFromStage() {
-		RemoveListenForUpdate();
-		base.HandleRemovedFromStage();
-	}
-
-	protected void HandleUpdate() {
-		if (CyberspaceDefenderBehaviour.INSTANCE.IsDialogOpen())
-			return;
-		Update(Time.deltaTime);
-	}
 
 	/// <summary>
 	/// The word moves by velocity units a second and is gone after the given seconds.
@@ -48,7 +32,7 @@ public class CyberspaceDefenderWordParticleManager : FContainer {
 		AddChild(word.label);
 	}
 
-	public void Update(float seconds) {
+	public override void Update(float seconds) {
 		for (int i = wordList.Count - 1; i >= 0; i--) {
 			Word word = wordList[i];
 			word.age += seconds;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Pops are bursts that play their animation once where something was destroyed and are then
 /// removed. The screens re-parent the one INSTANCE.
 /// </summary>
-public class PopManager : FContainer {
+public class PopManager : ParticleManager {
 	public static PopManager INSTANCE = new PopManager();
 
 	protected static FSpriteAnimation POP_ANIMATION;
@@ -26,22 +26,6 @@ public class PopManager : FContainer {
 		POP_ANIMATION.AddFrame("pop_6", 0.05f);
 	}
 
-	protected override void HandleAddedToStage() {
-		base.HandleAddedToStage();
-		ListenForUpdate(HandleUpdate);
-	}
-
-	protected override void HandleRemovedFromStage() {
-		RemoveListenForUpdate();
-		base.HandleRemovedFromStage();
-	}
-
-	protected void HandleUpdate() {
-		if (CyberspaceDefenderBehaviour.INSTANCE.IsDialogOpen())
-			return;
-		Update(Time.deltaTime);
-	}
-
 	public void AddPop(float x, float y, float scale) {
 		FSpriteAnimatorParticle pop = new FSpriteAnimatorParticle(new FSpriteAnimator(POP_ANIMATION, 1));
 		pop.Start();
@@ -53,7 +37,7 @@ public class PopManager : FContainer {
 		AddChild(pop.sprite);
 	}
 
-	public void Update(float seconds) {
+	public override void Update(float seconds) {
 		for (int i = popList.Count - 1; i >= 0; i--) {
 			FSpriteAnimatorParticle pop = popList[i];
 			pop.Update(seconds);

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Wisps are short puffs that drift upwards and fade out while their animation plays once over a
 /// random lifetime. The screens re-parent the one INSTANCE.
 /// </summary>
-public class WispManager : FContainer {
+public class WispManager : ParticleManager {
 	public static WispManager INSTANCE = new WispManager();
 
 	protected static FSpriteAnimation WISP_ANIMATION;
@@ -26,24 +26,14 @@ public class WispManager : FContainer {
 		WISP_ANIMATION.AddFrame("wisp_4", 0.1f);
 	}
 
-	protected override void HandleAddedToStage() {
-		base.HandleAddedToStage();
-		ListenForUpdate(HandleUpdate);
-	}
-
-	protected override void HandleRemovedFromStage() {
-		RemoveListenForUpdate();
-		base.HandleRemovedFromStage();
-	}
-
 	/// <summary>
 	/// The level-select screen updates its wisps itself (and holds them while a dialog is open),
 	/// so this only runs for the other screens.
 	/// </summary>
-	protected void HandleUpdate() {
-		if (container is LevelSelectScreen || CyberspaceDefenderBehaviour.INSTANCE.IsDialogOpen())
+	protected override void HandleUpdate() {
+		if (container is LevelSelectScreen)
 			return;
-		Update(Time.deltaTime);
+		base.HandleUpdate();
 	}
 
 	public void AddWisp(float x, float y, float scale) {
@@ -68,7 +58,7 @@ public class WispManager : FContainer {
 		}
 	}
 
-	public void Update(float seconds) {
+	public override void Update(float seconds) {
 		for (int i = wispList.Count - 1; i >= 0; i--) {
 			FSpriteAnimatorParticle wisp = wispList[i];
 			wisp.Update(seconds);
