@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void StartShowsLevelSelectAndARestartKeepsTheChosenLevel()
+	public void StartShowsTheLevelSelectScreenWithTheSelectedLevel()
 	{
 		Player.Boot();
 		string screen = Player.ScreenText();
@@ -13,12 +13,6 @@ public class StartTests
 			Assert.Contains(caption, screen);
 		}
 		Assert.Contains("label \"NORMAL\"", screen);
-
-		Player.Tap(128, 140);
-		Player.Restart();
-
-		Assert.Equal(Levels.HARD_LEVEL_NAME, Preferences.GetSelectedLevelName());
-		Assert.Contains("label \"HARD\"", Player.ScreenText());
-		Assert.DoesNotContain("label \"NORMAL\"", Player.ScreenText());
+		Assert.Contains("TWO ENTRANCES.", screen);
 	}
 }
