@@ -95,11 +95,6 @@ public class FAtlasManager
 		return element;
 	}
 
-	public bool DoesContainElementWithName(string elementName)
-	{
-		return elementName != null && _elements.ContainsKey(elementName);
-	}
-
 	public FFont GetFontWithName(string fontName)
 	{
 		FFont font;

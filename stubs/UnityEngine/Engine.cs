@@ -83,8 +83,6 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return frameTouches.ToArray(); } }
 
-		public static int touchCount { get { return frameTouches.Count; } }
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return frameKeys.Contains(key);
