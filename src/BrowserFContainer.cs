@@ -147,22 +147,8 @@ public class BrowserFContainer : FContainer, Browser, Stylable
 		_contentBottom = -_height * 0.5f + _height * _bottomMarginFraction;
 
 		// Backgrounds sit at the browser's side edges, scaled to its height.
-		if (_document.leftBackground != null)
-		{
-			FSprite leftBackgroundSprite = new FSprite(_document.leftBackground);
-			leftBackgroundSprite.anchorX = 0f;
-			leftBackgroundSprite.x = -_width * 0.5f;
-			leftBackgroundSprite.scale = _height / leftBackgroundSprite.element.sourceSize.y;
-			AddChild(leftBackgroundSprite);
-		}
-		if (_document.rightBackground != null)
-		{
-			FSprite rightBackgroundSprite = new FSprite(_document.rightBackground);
-			rightBackgroundSprite.anchorX = 1f;
-			rightBackgroundSprite.x = _width * 0.5f;
-			rightBackgroundSprite.scale = _height / rightBackgroundSprite.element.sourceSize.y;
-			AddChild(rightBackgroundSprite);
-		}
+		AddBackground(_document.leftBackground, 0f);
+		AddBackground(_document.rightBackground, 1f);
 
 		StartNewPage();
 
@@ -212,6 +198,22 @@ public class BrowserFContainer : FContainer, Browser, Stylable
 		}
 
 		ShowPage(0);
+	}
+
+	/// <summary>
+	/// anchorX 0 puts the background on the left edge, 1 on the right.
+	/// </summary>
+	protected void AddBackground(string elementName, float anchorX)
+	{
+		if (elementName == null)
+		{
+			return;
+		}
+		FSprite sprite = new FSprite(elementName);
+		sprite.anchorX = anchorX;
+		sprite.x = (anchorX - 0.5f) * _width;
+		sprite.scale = _height / sprite.element.sourceSize.y;
+		AddChild(sprite);
 	}
 
 	protected void ShowPage(int pageIndex)
@@ -320,10 +322,7 @@ public class BrowserFContainer : FContainer, Browser, Stylable
 			lineHeight = Mathf.Max(lineHeight, MeasureText(_lineFontNames[i], _lineTexts[i], _lineScales[i]).y);
 		}
 
-		if (!_pageIsEmpty && _cursorY - lineHeight < _contentBottom)
-		{
-			StartNewPage();
-		}
+		PlaceBlock(lineHeight);
 
 		float x = _contentLeft;
 		float y = _cursorY - lineHeight;
