@@ -207,61 +207,59 @@ public class BasicSerializer : Serializer
 		return new Vector2(LoadFloat(Key(keyPrefix, name), "x"), LoadFloat(Key(keyPrefix, name), "y"));
 	}
 	
-	public void SaveStringList(string keyPrefix, string name, List<string> list)
+	/// <summary>
+	/// The count goes under the key and each element under "key.index".
+	/// </summary>
+	protected void SaveList<T>(string keyPrefix, string name, IList<T> list, Action<string, string, T> save)
 	{
 		SaveInt(keyPrefix, name, list.Count);
 		for(int i = 0; i < list.Count; i++)
 		{
-			SaveString(Key(keyPrefix, name), i.ToString(), list[i]);
+			save(Key(keyPrefix, name), i.ToString(), list[i]);
 		}
+	}
+	
+	/// <summary>
+	/// The list given is emptied, then filled.
+	/// </summary>
+	protected void LoadList<T>(string keyPrefix, string name, IList<T> list, Func<string, string, T> load)
+	{
+		list.Clear();
+		int count = LoadInt(keyPrefix, name);
+		for(int i = 0; i < count; i++)
+		{
+			list.Add(load(Key(keyPrefix, name), i.ToString()));
+		}
+	}
+	
+	public void SaveStringList(string keyPrefix, string name, List<string> list)
+	{
+		SaveList(keyPrefix, name, list, SaveString);
 	}
 	
 	public void LoadStringList(string keyPrefix, string name, List<string> list)
 	{
-		list.Clear();
-		int count = LoadInt(keyPrefix, name);
-		for(int i = 0; i < count; i++)
-		{
-			list.Add(LoadString(Key(keyPrefix, name), i.ToString()));
-		}
+		LoadList<string>(keyPrefix, name, list, LoadString);
 	}
 	
 	public void SaveIntList(string keyPrefix, string name, List<int> list)
 	{
-		SaveInt(keyPrefix, name, list.Count);
-		for(int i = 0; i < list.Count; i++)
-		{
-			SaveInt(Key(keyPrefix, name), i.ToString(), list[i]);
-		}
+		SaveList(keyPrefix, name, list, SaveInt);
 	}
 	
 	public void LoadIntList(string keyPrefix, string name, List<int> list)
 	{
-		list.Clear();
-		int count = LoadInt(keyPrefix, name);
-		for(int i = 0; i < count; i++)
-		{
-			list.Add(LoadInt(Key(keyPrefix, name), i.ToString()));
-		}
+		LoadList<int>(keyPrefix, name, list, LoadInt);
 	}
 	
 	public void SaveFloatList(string keyPrefix, string name, List<float> list)
 	{
-		SaveInt(keyPrefix, name, list.Count);
-		for(int i = 0; i < list.Count; i++)
-		{
-			SaveFloat(Key(keyPrefix, name), i.ToString(), list[i]);
-		}
+		SaveList(keyPrefix, name, list, SaveFloat);
 	}
 	
 	public void LoadFloatList(string keyPrefix, string name, List<float> list)
 	{
-		list.Clear();
-		int count = LoadInt(keyPrefix, name);
-		for(int i = 0; i < count; i++)
-		{
-			list.Add(LoadFloat(Key(keyPrefix, name), i.ToString()));
-		}
+		LoadList<float>(keyPrefix, name, list, LoadFloat);
 	}
 	
 	public void SaveSerializableList(string keyPrefix, string name, IList list)
