@@ -21,12 +21,8 @@ public class OptionsDialog : CyberspaceDefenderDialog
 	protected CyberspaceDefenderCheckboxPagelet _cursorMovementFeedbackCheckbox;
 	protected CyberspaceDefenderCheckboxPagelet _zoomViewCheckbox;
 
-	protected Button _volumeDownButton;
-	protected Button _volumeUpButton;
 	protected FLabel _volumeLabel;
 
-	protected Button _screenOrientationPreviousButton;
-	protected Button _screenOrientationNextButton;
 	protected FLabel _screenOrientationLabel;
 
 	public OptionsDialog() : base("OPTIONS", null)
@@ -36,8 +32,8 @@ public class OptionsDialog : CyberspaceDefenderDialog
 		_muteSoundCheckbox = AddCheckbox("MUTE SOUND", Preferences.IsMuteSound(), y);
 		y -= ROW_SPACING;
 
-		_volumeDownButton = AddArrowButton(_style.arrowLeftElementName, -ARROW_X, y, HandleVolumeDownButtonSignalRelease);
-		_volumeUpButton = AddArrowButton(_style.arrowRightElementName, ARROW_X, y, HandleVolumeUpButtonSignalRelease);
+		AddArrowButton(_style.arrowLeftElementName, -ARROW_X, y, HandleVolumeDownButtonSignalRelease);
+		AddArrowButton(_style.arrowRightElementName, ARROW_X, y, HandleVolumeUpButtonSignalRelease);
 		_volumeLabel = AddLabel("", 0f, y, _style.defaultLabelScale * 0.4f, _style.color);
 		UpdateVolumeLabel();
 		y -= ROW_SPACING;
@@ -54,8 +50,8 @@ public class OptionsDialog : CyberspaceDefenderDialog
 		_zoomViewCheckbox = AddCheckbox("ZOOM VIEW", Preferences.IsZoomView(), y);
 		y -= ROW_SPACING;
 
-		_screenOrientationPreviousButton = AddArrowButton(_style.arrowLeftElementName, -ARROW_X, y, HandleScreenOrientationPreviousButtonSignalRelease);
-		_screenOrientationNextButton = AddArrowButton(_style.arrowRightElementName, ARROW_X, y, HandleScreenOrientationNextButtonSignalRelease);
+		AddArrowButton(_style.arrowLeftElementName, -ARROW_X, y, HandleScreenOrientationPreviousButtonSignalRelease);
+		AddArrowButton(_style.arrowRightElementName, ARROW_X, y, HandleScreenOrientationNextButtonSignalRelease);
 		_screenOrientationLabel = AddLabel("", 0f, y, _style.defaultLabelScale * 0.4f, _style.color);
 		UpdateScreenOrientationLabel();
 
@@ -75,14 +71,13 @@ public class OptionsDialog : CyberspaceDefenderDialog
 		return checkbox;
 	}
 
-	protected Button AddArrowButton(string elementName, float x, float y, System.Action<Button> handler)
+	protected void AddArrowButton(string elementName, float x, float y, System.Action<Button> handler)
 	{
 		Button button = new ChangeColorButton(elementName, _style.color, _style.pressedColor);
 		button.x = x;
 		button.y = y;
 		button.SignalRelease += handler;
 		AddChild(button);
-		return button;
 	}
 
 	protected void HandleCheckboxSignalTickedChange(CheckboxPagelet checkbox)
