@@ -21,9 +21,6 @@ public class CheckboxPagelet : FContainer, Pagelet
 
 	protected string _name;
 	protected bool _started;
-	protected SoundPlayer _soundPlayer;
-	protected PageletListener _pageletListener;
-	protected Browser _browser;
 
 	/// <summary>
 	/// Raised after the tick has been toggled by the button.
@@ -138,19 +135,17 @@ public class CheckboxPagelet : FContainer, Pagelet
 	{
 	}
 
+	// The tick is told through SignalTickedChange, so the sound player, listener and browser go unused.
 	public void SetSoundPlayer(SoundPlayer soundPlayer)
 	{
-		_soundPlayer = soundPlayer;
 	}
 
 	public void SetPageletListener(PageletListener listener)
 	{
-		_pageletListener = listener;
 	}
 
 	public void SetBrowser(Browser browser)
 	{
-		_browser = browser;
 	}
 
 	public void SetMaximized(bool maximized)

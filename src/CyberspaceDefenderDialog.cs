@@ -11,12 +11,14 @@ public class CyberspaceDefenderDialog : FContainer
 	public const float WIDTH = 440f;
 	public const float HEIGHT = 480f;
 	protected const float TITLE_BAR_HEIGHT = 60f;
+	protected const float MENU_BUTTON_SPACING = 72f;
 
 	protected Style _style;
 	protected FSprite _backgroundSprite;
 	protected FLabel _titleLabel;
 	protected Button _closeButton;
 	protected BrowserFContainer _browser;
+	protected float _nextMenuButtonY = 120f;
 
 	public CyberspaceDefenderDialog(string title, string contentResourceId) : this(title, contentResourceId, UIConstants.STYLE)
 	{
@@ -100,6 +102,25 @@ public class CyberspaceDefenderDialog : FContainer
 
 		AddLabel(text, 0f, y, _style.defaultLabelScale * 0.45f, _style.color);
 
+		return button;
+	}
+
+	/// <summary>
+	/// A menu button under the one added before it, the first at the top of the menu.
+	/// </summary>
+	protected void AddNextMenuButton(string text, Action<Button> handler)
+	{
+		AddMenuButton(text, _nextMenuButtonY, handler);
+		_nextMenuButtonY -= MENU_BUTTON_SPACING;
+	}
+
+	protected Button AddArrowButton(string elementName, float x, float y, Action<Button> handler)
+	{
+		Button button = new ChangeColorButton(elementName, _style.color, _style.pressedColor);
+		button.x = x;
+		button.y = y;
+		button.SignalRelease += handler;
+		AddChild(button);
 		return button;
 	}
 

@@ -6,25 +6,16 @@ using UnityEngine;
 /// </summary>
 public class MainMenuDialog : CyberspaceDefenderDialog
 {
-	protected const float BUTTON_SPACING = 72f;
-
 	public MainMenuDialog() : base("MAIN MENU", null)
 	{
-		float y = 120f;
-
 		if (Preferences.IsSaveGamePresent())
 		{
-			AddMenuButton("RESUME SAVED GAME", y, HandleResumeButtonSignalRelease);
-			y -= BUTTON_SPACING;
+			AddNextMenuButton("RESUME SAVED GAME", HandleResumeButtonSignalRelease);
 		}
 
-		AddMenuButton("INSTRUCTIONS", y, HandleInstructionsButtonSignalRelease);
-		y -= BUTTON_SPACING;
-
-		AddMenuButton("OPTIONS", y, HandleOptionsButtonSignalRelease);
-		y -= BUTTON_SPACING;
-
-		AddMenuButton("CREDITS", y, HandleCreditsButtonSignalRelease);
+		AddNextMenuButton("INSTRUCTIONS", HandleInstructionsButtonSignalRelease);
+		AddNextMenuButton("OPTIONS", HandleOptionsButtonSignalRelease);
+		AddNextMenuButton("CREDITS", HandleCreditsButtonSignalRelease);
 	}
 
 	protected void HandleResumeButtonSignalRelease(Button button)

@@ -33,19 +33,9 @@ public class NewHighscoreDialog : CyberspaceDefenderDialog
 		{
 			float x = (i - 1) * LETTER_SPACING;
 
-			_upButtons[i] = new ChangeColorButton(_style.arrowUpElementName, _style.color, _style.pressedColor);
-			_upButtons[i].x = x;
-			_upButtons[i].y = 45f;
-			_upButtons[i].SignalRelease += HandleUpButtonSignalRelease;
-			AddChild(_upButtons[i]);
-
+			_upButtons[i] = AddArrowButton(_style.arrowUpElementName, x, 45f, HandleUpButtonSignalRelease);
 			_initialLabels[i] = AddLabel(_initials[i].ToString(), x, -20f, _style.defaultLabelScale, _style.color);
-
-			_downButtons[i] = new ChangeColorButton(_style.arrowDownElementName, _style.color, _style.pressedColor);
-			_downButtons[i].x = x;
-			_downButtons[i].y = -85f;
-			_downButtons[i].SignalRelease += HandleDownButtonSignalRelease;
-			AddChild(_downButtons[i]);
+			_downButtons[i] = AddArrowButton(_style.arrowDownElementName, x, -85f, HandleDownButtonSignalRelease);
 		}
 
 		AddMenuButton("OK", -160f, HandleOkButtonSignalRelease);

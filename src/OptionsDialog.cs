@@ -54,8 +54,6 @@ public class OptionsDialog : CyberspaceDefenderDialog
 		AddArrowButton(_style.arrowRightElementName, ARROW_X, y, HandleScreenOrientationNextButtonSignalRelease);
 		_screenOrientationLabel = AddLabel("", 0f, y, _style.defaultLabelScale * 0.4f, _style.color);
 		UpdateScreenOrientationLabel();
-
-		AddLabel("(ORIENTATION CHANGES AT NEXT START)", 0f, y - ROW_SPACING * 0.5f, _style.defaultLabelScale * 0.25f, UIConstants.TEXT_ALT_COLOR);
 	}
 
 	protected CyberspaceDefenderCheckboxPagelet AddCheckbox(string text, bool ticked, float y)
@@ -69,15 +67,6 @@ public class OptionsDialog : CyberspaceDefenderDialog
 		checkbox.SignalTickedChange += HandleCheckboxSignalTickedChange;
 		AddChild(checkbox);
 		return checkbox;
-	}
-
-	protected void AddArrowButton(string elementName, float x, float y, System.Action<Button> handler)
-	{
-		Button button = new ChangeColorButton(elementName, _style.color, _style.pressedColor);
-		button.x = x;
-		button.y = y;
-		button.SignalRelease += handler;
-		AddChild(button);
 	}
 
 	protected void HandleCheckboxSignalTickedChange(CheckboxPagelet checkbox)

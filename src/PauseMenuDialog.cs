@@ -6,25 +6,13 @@ using UnityEngine;
 /// </summary>
 public class PauseMenuDialog : CyberspaceDefenderDialog
 {
-	protected const float BUTTON_SPACING = 72f;
-
 	public PauseMenuDialog() : base("PAUSED", null)
 	{
-		float y = 120f;
-
-		AddMenuButton("RESUME", y, HandleResumeButtonSignalRelease);
-		y -= BUTTON_SPACING;
-
-		AddMenuButton("SAVE GAME", y, HandleSaveButtonSignalRelease);
-		y -= BUTTON_SPACING;
-
-		AddMenuButton("ABANDON GAME", y, HandleAbandonButtonSignalRelease);
-		y -= BUTTON_SPACING;
-
-		AddMenuButton("OPTIONS", y, HandleOptionsButtonSignalRelease);
-		y -= BUTTON_SPACING;
-
-		AddMenuButton("INSTRUCTIONS", y, HandleInstructionsButtonSignalRelease);
+		AddNextMenuButton("RESUME", HandleResumeButtonSignalRelease);
+		AddNextMenuButton("SAVE GAME", HandleSaveButtonSignalRelease);
+		AddNextMenuButton("ABANDON GAME", HandleAbandonButtonSignalRelease);
+		AddNextMenuButton("OPTIONS", HandleOptionsButtonSignalRelease);
+		AddNextMenuButton("INSTRUCTIONS", HandleInstructionsButtonSignalRelease);
 	}
 
 	protected void HandleResumeButtonSignalRelease(Button button)

@@ -6,16 +6,8 @@ public class Word {
 	public string text;
 	public float scalingFactor = 1f;
 	public string fontName;
-	public BrowserFontStyle fontStyle;
 
 	public void SetFont(string fontName, bool bold, bool italic) {
 		this.fontName = fontName;
-		fontStyle = BrowserFontStyle.NORMAL;
-		if (bold) {
-			fontStyle |= BrowserFontStyle.BOLD;
-		}
-		if (italic) {
-			fontStyle |= BrowserFontStyle.ITALIC;
-		}
 	}
 }

@@ -49,7 +49,7 @@ public class FAtlasManager
 		TextAsset asset = Resources.Load<TextAsset>(path);
 		if (asset == null)
 		{
-			throw new FutileException("Couldn't load the file at " + path);
+			throw new FutileException("Resources has no file " + path);
 		}
 		return asset.text.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 	}
@@ -90,7 +90,7 @@ public class FAtlasManager
 		FAtlasElement element;
 		if (elementName == null || !_elements.TryGetValue(elementName, out element))
 		{
-			throw new FutileException("Couldn't find element named '" + elementName + "'");
+			throw new FutileException("No loaded atlas has an element '" + elementName + "'");
 		}
 		return element;
 	}
@@ -100,7 +100,7 @@ public class FAtlasManager
 		FFont font;
 		if (!_fonts.TryGetValue(fontName, out font))
 		{
-			throw new FutileException("Couldn't find font named '" + fontName + "'");
+			throw new FutileException("The font '" + fontName + "' was never loaded");
 		}
 		return font;
 	}

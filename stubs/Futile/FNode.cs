@@ -24,7 +24,7 @@ public class FNode
 
 	public FContainer container { get { return _container; } }
 
-	public bool isOnStage
+	internal bool isOnStage
 	{
 		get
 		{
@@ -138,24 +138,19 @@ public class FContainer : FNode
 	/// <summary>Appends on top of the other children; a node with another parent moves here.</summary>
 	public void AddChild(FNode node)
 	{
-		AddChildAtIndex(node, _childNodes.Count);
-	}
-
-	public void AddChildAtIndex(FNode node, int index)
-	{
 		if (node._container == this)
 		{
 			_childNodes.Remove(node);
-			_childNodes.Insert(Math.Min(index, _childNodes.Count), node);
+			_childNodes.Add(node);
 			return;
 		}
 		node.RemoveFromContainer();
-		_childNodes.Insert(Math.Min(index, _childNodes.Count), node);
+		_childNodes.Add(node);
 		node._container = this;
 		if (isOnStage) node.NotifyStage(true);
 	}
 
-	public void RemoveChild(FNode node)
+	internal void RemoveChild(FNode node)
 	{
 		if (node._container != this) return;
 		bool wasOnStage = isOnStage;

@@ -117,7 +117,7 @@ internal class FTouchManager
 			}
 			else if (_claims.TryGetValue(touch.fingerId, out claimant))
 			{
-				if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
+				if (touch.phase == TouchPhase.Moved)
 				{
 					claimant.HandleSingleTouchMoved(touch);
 				}

@@ -47,7 +47,7 @@ public class GoTweenConfig
 public abstract class AbstractGoTween
 {
 	public GoTweenState state = GoTweenState.Paused;
-	public bool autoRemoveOnComplete = true;
+	public bool autoRemoveOnComplete;
 	internal Action<AbstractGoTween> onCompleteHandler;
 
 	/// <summary>Advances by dt seconds; returns the time left over once the tween is complete, else -1.</summary>

@@ -27,7 +27,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
-		public static float timeScale = 1f;
 	}
 
 	public static class Debug
@@ -61,9 +60,9 @@ namespace UnityEngine
 		public static int height = 600;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
-	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Escape, Space, Return }
+	public enum KeyCode { S, U, N, D }
 
 	public struct Touch
 	{
