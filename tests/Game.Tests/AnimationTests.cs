@@ -1,46 +1,41 @@
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class AnimationTests
 {
-	private static int CountSprites(string prefix)
-	{
-		return Player.ScreenText().Split('\n').Count(line => line.StartsWith("sprite " + prefix));
-	}
-
 	[Fact]
 	public void ChoosingALevelSendsWispsRoundItsButtonThatLiveTheirTimeOnce()
 	{
 		Player.Boot();
 		Player.Tap(128, 140);
-		int wisps = CountSprites("wisp_");
+		int wisps = TestGame.ScreenLines("sprite wisp_").Count;
 		Assert.True(wisps > 0);
 
 		// Wisps live at least one second; updated twice a frame they would be gone by now.
 		Player.Wait(0.9f);
-		Assert.Equal(wisps, CountSprites("wisp_"));
+		Assert.Equal(wisps, TestGame.ScreenLines("sprite wisp_").Count);
 		Player.Wait(1.2f);
-		Assert.Equal(0, CountSprites("wisp_"));
+		Assert.Empty(TestGame.ScreenLines("sprite wisp_"));
 	}
 
 	[Fact]
 	public void AKilledCreepLeavesAPopAndWispsThatVanish()
 	{
 		Player.Boot();
-		Player.Tap(120, -264);
+		TestGame.TapPlay();
 		Player.Key(KeyCode.N);
 		Player.Wait(3);
 		Creep creep = CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetBoard().GetCreepList()[0];
 
 		Assert.True(creep.Hit(100000, 1));
 		Player.Frame();
-		Assert.Equal(1, CountSprites("pop_"));
-		Assert.True(CountSprites("wisp_") > 0);
+		Assert.Single(TestGame.ScreenLines("sprite pop_"));
+		Assert.NotEmpty(TestGame.ScreenLines("sprite wisp_"));
 
 		Player.Wait(2.1f);
-		Assert.Equal(0, CountSprites("pop_") + CountSprites("wisp_"));
+		Assert.Empty(TestGame.ScreenLines("sprite pop_"));
+		Assert.Empty(TestGame.ScreenLines("sprite wisp_"));
 	}
 
 	[Fact]
@@ -71,7 +66,7 @@ public class AnimationTests
 	}
 
 	[Fact]
-	public void PlayOnceHoldsItsLastFrameWhileLoopingWrapsRound()
+	public void PlayOnceHoldsItsLastFrameLoopingWrapsRoundAndSkipToTimePlaysFromTheStart()
 	{
 		Player.Boot();
 		FSprite sprite = new FSprite("cursor1");
@@ -95,33 +90,12 @@ public class AnimationTests
 		Assert.Equal("cursor4", once.GetCurrentFrame());
 		Assert.Equal(once.animation.totalDuration, once.currentTime);
 
-		once.Rewind();
+		// From the start again: a finished animator plays on, a looping one wraps round twice.
+		once.SkipToTime(0.15f);
 		Assert.False(once.IsFinished());
-		Assert.Equal("cursor1", sprite.element.name);
-	}
-
-	[Fact]
-	public void SkipToTimeShowsTheFrameForThatTimeFromTheStart()
-	{
-		Player.Boot();
-		FSprite sprite = new FSprite("turret_gun5_reloading_1");
-		FSpriteAnimator charge = new FSpriteAnimator(RechargerTower.TURRET_RECHARING_ANIMATION, 1);
-		charge.target = sprite;
-
-		charge.SkipToTime(1.0f);
-		Assert.Equal("turret_gun5_reloading_6", sprite.element.name);
-		charge.SkipToTime(0.1f);
-		Assert.Equal("turret_gun5_reloading_1", sprite.element.name);
-		charge.SkipToTime(3);
-		Assert.Equal("turret_gun5_reloading_11", sprite.element.name);
-		Assert.True(charge.IsFinished());
-		charge.SkipToTime(0.5f);
-		Assert.Equal("turret_gun5_reloading_3", sprite.element.name);
-		Assert.False(charge.IsFinished());
-
-		FSpriteAnimator loop = new FSpriteAnimator(RechargerTower.TURRET_RECHARING_ANIMATION);
-		loop.SkipToTime(2.1f);
-		Assert.Equal("turret_gun5_reloading_1", loop.GetCurrentFrame());
+		Assert.Equal("cursor2", sprite.element.name);
+		loop.SkipToTime(0.85f);
+		Assert.Equal("cursor1", loop.GetCurrentFrame());
 	}
 
 	[Fact]

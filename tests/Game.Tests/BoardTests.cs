@@ -135,6 +135,13 @@ public class BoardTests
 		Assert.Empty(GameBoard.GetTowerList());
 		Assert.Contains("label \"PLACE TOWER\"", Player.ScreenText());
 
+		// A new tower, here after a cancel, must be positioned again before PLACE acts.
+		TapBar(-1.5f);
+		TapTowerButton(ANTIVIRUS);
+		TapBar(0.5f);
+		Assert.Empty(GameBoard.GetTowerList());
+
+		TapTile(4, 4);
 		TapBar(0.5f);
 		Assert.Equal(4, GameBoard.GetTowerList()[0].position.x);
 		Assert.Equal(4, GameBoard.GetTowerList()[0].position.y);
@@ -506,26 +513,26 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void ASearchMayStartOnABlockedTileAndRunsRoundBlockedOnes()
+	public void ASearchMayStartOnABlockedTileAndTakesTheShortestWalkRoundBlockedOnes()
 	{
-		BoardMap map = new BoardMap(5, 5);
-		map.setBlocked(0, 0, true);
-		for (int y = 0; y < 4; y++)
+		BoardMap map = new BoardMap(7, 7);
+		foreach (int[] tile in new int[][] { new int[] { 0, 0 }, new int[] { 0, 6 }, new int[] { 1, 6 }, new int[] { 3, 2 }, new int[] { 3, 3 }, new int[] { 3, 4 }, new int[] { 5, 2 }, new int[] { 5, 6 } })
 		{
-			map.setBlocked(2, y, true);
+			map.setBlocked(tile[0], tile[1], true);
 		}
-		PathFinderPath path = new AStarPathFinder(map, 1000, true).findPath(null, 0, 0, 4, 0);
+		PathFinderPath path = new AStarPathFinder(map, 1000, true).findPath(null, 0, 0, 6, 6);
 		Assert.Equal(0, path.getStep(0).getX());
 		Assert.Equal(0, path.getStep(0).getY());
-		Assert.Equal(4, path.getStep(path.getLength() - 1).getX());
-		Assert.Equal(0, path.getStep(path.getLength() - 1).getY());
+		Assert.Equal(6, path.getStep(path.getLength() - 1).getX());
+		Assert.Equal(6, path.getStep(path.getLength() - 1).getY());
 		for (int i = 1; i < path.getLength(); i++)
 		{
 			Step step = path.getStep(i);
 			Assert.False(map.isBlocked(step.getX(), step.getY()));
 			Assert.True(Math.Abs(step.getX() - path.getStep(i - 1).getX()) <= 1 && Math.Abs(step.getY() - path.getStep(i - 1).getY()) <= 1);
 		}
-		// Down the left, diagonally through the gap at (2, 4) and up the right.
+		// Eight steps either way; four of them straight instead of two saves 0.83 of a tile.
+		Assert.Equal(9, path.getLength());
 		Assert.Equal(4 * Mathf.Sqrt(2) + 4, WalkingLength(path), 3);
 	}
 
@@ -535,19 +542,5 @@ public class BoardTests
 		PathFinder finder = new AStarPathFinder(new BoardMap(20, 20), 1000, true);
 		Assert.Equal(20, finder.findPath(null, 0, 0, 19, 19).getLength());
 		Assert.Equal(20, finder.findPath(null, 19, 0, 0, 19).getLength());
-	}
-
-	[Fact]
-	public void PathsAreTheShortestToWalkNotJustTheFewestSteps()
-	{
-		BoardMap map = new BoardMap(7, 7);
-		foreach (int[] tile in new int[][] { new int[] { 0, 6 }, new int[] { 1, 6 }, new int[] { 3, 2 }, new int[] { 3, 3 }, new int[] { 3, 4 }, new int[] { 5, 2 }, new int[] { 5, 6 } })
-		{
-			map.setBlocked(tile[0], tile[1], true);
-		}
-		// Eight steps either way; four of them straight instead of two saves 0.83 of a tile.
-		PathFinderPath path = new AStarPathFinder(map, 1000, true).findPath(null, 0, 0, 6, 6);
-		Assert.Equal(9, path.getLength());
-		Assert.Equal(4 * Mathf.Sqrt(2) + 4, WalkingLength(path), 3);
 	}
 }

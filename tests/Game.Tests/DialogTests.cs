@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,15 +11,10 @@ public class DialogTests
 	// "label \"OPTIONS\"" or "sprite page_next".
 	static Vector2 Find(string entry)
 	{
-		foreach (string line in Player.ScreenText().Split('\n'))
-		{
-			if (line.StartsWith(entry + " ("))
-			{
-				string[] xy = line.Substring(line.LastIndexOf('(') + 1).TrimEnd(')').Split(',');
-				return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
-			}
-		}
-		throw new Exception("not on screen: " + entry + "\n" + Player.ScreenText());
+		string line = TestGame.ScreenLines(entry + " (").FirstOrDefault();
+		if (line == null) throw new Exception("not on screen: " + entry + "\n" + Player.ScreenText());
+		string[] xy = line.Substring(line.LastIndexOf('(') + 1).TrimEnd(')').Split(',');
+		return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
 	}
 
 	static void TapOn(string entry)
@@ -38,20 +34,9 @@ public class DialogTests
 		Player.Tap(UIConstants.SCORE_BAR_RIGHT_BUTTON_POS.x, UIConstants.SCORE_BAR_RIGHT_BUTTON_POS.y);
 	}
 
-	static void StartGame()
+	static int Count(string entry)
 	{
-		Player.Tap(UIConstants.CONTROL_BAR_POS.x + UIConstants.CONTROL_BAR_BUTTON_WIDTH, UIConstants.CONTROL_BAR_POS.y);
-		Player.Frame();
-	}
-
-	static int Count(string screen, string entry)
-	{
-		int count = 0;
-		foreach (string line in screen.Split('\n'))
-		{
-			if (line.StartsWith(entry + " (")) count++;
-		}
-		return count;
+		return TestGame.ScreenLines(entry + " (").Count;
 	}
 
 	[Fact]
@@ -93,8 +78,8 @@ public class DialogTests
 		string screen = Player.ScreenText();
 		Assert.Contains("label \"HOW TO PLAY\"", screen);
 		Assert.DoesNotContain("label \"TOWERS\"", screen);
-		Assert.Equal(1, Count(screen, "sprite page_indicator_current"));
-		int pages = 1 + Count(screen, "sprite page_indicator");
+		Assert.Equal(1, Count("sprite page_indicator_current"));
+		int pages = 1 + Count("sprite page_indicator");
 		Assert.True(pages >= 4);
 		Assert.DoesNotContain("sprite page_previous", screen);
 
@@ -122,7 +107,7 @@ public class DialogTests
 		Assert.Contains("label \"VOLUME: 100%\"", screen);
 		Assert.Contains("label \"ORIENTATION: AUTO\"", screen);
 		// Everything but mute is on by default.
-		Assert.Equal(4, Count(screen, "sprite " + UIConstants.STYLE.tickElementName));
+		Assert.Equal(4, Count("sprite " + UIConstants.STYLE.tickElementName));
 		float titleY = Find("sprite title").y;
 
 		TapOn("label \"MUTE SOUND\"");
@@ -146,7 +131,7 @@ public class DialogTests
 		screen = Player.ScreenText();
 		Assert.Contains("label \"VOLUME: 80%\"", screen);
 		Assert.Contains("label \"ORIENTATION: PORTRAIT\"", screen);
-		Assert.Equal(3, Count(screen, "sprite " + UIConstants.STYLE.tickElementName));
+		Assert.Equal(3, Count("sprite " + UIConstants.STYLE.tickElementName));
 		Assert.False(Preferences.IsDragNDrop());
 		Assert.False(Preferences.IsZoomView());
 		Assert.Equal(0.8f, Preferences.GetVolume(), 3);
@@ -156,7 +141,7 @@ public class DialogTests
 	public void PauseMenuHoldsTheGameSavesItAndTheMainMenuResumesItAfterARestart()
 	{
 		Player.Boot();
-		StartGame();
+		TestGame.TapPlay();
 		Player.Wait(1);
 		TapGears();
 		Assert.Contains("label \"PAUSED\"", Player.ScreenText());
@@ -186,7 +171,7 @@ public class DialogTests
 	public void AbandoningABeatenGameEntersInitialsIntoTheLevelsTable()
 	{
 		Player.Boot();
-		StartGame();
+		TestGame.TapPlay();
 		CyberspaceDefenderBehaviour.INSTANCE.playerGameData.score = 5500;
 		TapGears();
 		TapOn("label \"ABANDON GAME\"");
@@ -196,7 +181,7 @@ public class DialogTests
 		Assert.Contains("label \"NEW HIGHSCORE!\"", screen);
 		Assert.Contains("label \"TOTAL: 0005500\"", screen);
 		Assert.Contains("label \"RANK: 6\"", screen);
-		Assert.Equal(3, Count(screen, "label \"A\""));
+		Assert.Equal(3, Count("label \"A\""));
 
 		TapOn("sprite " + UIConstants.STYLE.arrowUpElementName);
 		TapOn("sprite " + UIConstants.STYLE.arrowDownElementName);
@@ -228,18 +213,9 @@ public class DialogTests
 		return browser;
 	}
 
-	// Every visible label of the browser, with its left and right edge.
 	static List<FLabel> VisibleLabels(FContainer node)
 	{
-		List<FLabel> labels = new List<FLabel>();
-		for (int i = 0; i < node.GetChildCount(); i++)
-		{
-			FNode child = node.GetChildAt(i);
-			if (!child.isVisible) continue;
-			if (child is FLabel) labels.Add((FLabel)child);
-			else if (child is FContainer) labels.AddRange(VisibleLabels((FContainer)child));
-		}
-		return labels;
+		return TestGame.VisibleNodes(node).OfType<FLabel>().ToList();
 	}
 
 	[Fact]
@@ -272,15 +248,7 @@ public class DialogTests
 	{
 		Player.Boot();
 		BrowserFContainer browser = ShowBrowser("<p>ABOVE</p><pagelet classname=\"Daldenix.CyberspaceDefenderCheckboxPagelet\" name=\"box\" label=\"SOUND\" width=\"80\" style=\"top_left\"/>", 200, 400);
-		CheckboxPagelet checkbox = null;
-		for (int i = 0; i < browser.GetChildCount(); i++)
-		{
-			FContainer page = (FContainer)browser.GetChildAt(i);
-			for (int j = 0; j < page.GetChildCount(); j++)
-			{
-				if (page.GetChildAt(j) is CheckboxPagelet) checkbox = (CheckboxPagelet)page.GetChildAt(j);
-			}
-		}
+		CheckboxPagelet checkbox = TestGame.VisibleNodes(browser).OfType<CheckboxPagelet>().Single();
 		Assert.Equal("box", checkbox.GetName());
 		Assert.Equal(80f, checkbox.GetWidth() * checkbox.scale, 3);
 		Assert.Equal(-40f, checkbox.x, 3);
@@ -301,7 +269,7 @@ public class DialogTests
 		string screen = Player.ScreenText();
 		Assert.Contains("label \"FIRST\"", screen);
 		Assert.DoesNotContain("SECOND", screen);
-		Assert.Equal(1, Count(screen, "sprite page_indicator"));
+		Assert.Equal(1, Count("sprite page_indicator"));
 		TapOn("sprite page_next");
 		Assert.Contains("label \"SECOND\"", Player.ScreenText());
 		browser.RemoveFromContainer();
@@ -314,7 +282,7 @@ public class DialogTests
 		Assert.Equal("LINE0", labels[0].text);
 		foreach (FLabel label in labels) Assert.True(label.y >= -40f - 0.01f);
 		screen = Player.ScreenText();
-		int pages = 1 + Count(screen, "sprite page_indicator");
+		int pages = 1 + Count("sprite page_indicator");
 		Assert.True(pages > 2);
 		int shown = labels.Count;
 		for (int i = 1; i < pages; i++)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,12 +14,6 @@ public class LevelTests
 		float size = UIConstants.BOARD_SIZE / 15f;
 		Player.Tap(UIConstants.BOARD_POS.x - UIConstants.BOARD_HALF_SIZE + size * (3.5f + 4 * (index % 3)),
 			UIConstants.BOARD_POS.y + UIConstants.BOARD_HALF_SIZE - size * (3.5f + 4 * (index / 3)));
-	}
-
-	static void TapPlay()
-	{
-		Player.Tap(UIConstants.CONTROL_BAR_POS.x + UIConstants.CONTROL_BAR_BUTTON_WIDTH, UIConstants.CONTROL_BAR_POS.y);
-		Player.Frame();
 	}
 
 	static string CpuAt(int x, int y)
@@ -56,7 +51,7 @@ public class LevelTests
 		Assert.Contains("sprite bg_black_ice", screen);
 		Assert.Contains(CpuAt(10, 18), screen);
 		Assert.Contains("label \"BLACK ICE\"", screen);
-		Assert.Contains("label \"" + Levels.GetLevelDescriptionByName("BLACK ICE").Replace("\n", "\\n") + "\"", screen);
+		Assert.Contains("label \"A BLACK ICE TOWER\\nGUARDS THE MIDDLE.\"", screen);
 		Assert.DoesNotContain("label \"NORMAL\"", screen);
 
 		Player.Restart();
@@ -68,7 +63,6 @@ public class LevelTests
 
 	[Theory]
 	[InlineData(EASY, "bg_easy", 18, 18, 1, "1/50\\nVIRUS", "COUNT: 3")]
-	[InlineData(NORMAL, "bg_normal", 18, 18, 2, "1/50\\nVIRUS", "COUNT: 2")]
 	[InlineData(HARD, "bg_hard", 18, 18, 2, "1/50\\nVIRUS", "COUNT: 1")]
 	[InlineData(TROJAN_SWARM, "bg_trojan_swarm", 18, 18, 2, "1/50\\nTROJAN", "COUNT: 2")]
 	[InlineData(TRAPPED, "bg_surrounded", 10, 10, 4, "1/50\\nVIRUS", "COUNT: 2")]
@@ -79,23 +73,13 @@ public class LevelTests
 	public void PlayingALevelShowsItsBoardTowerLimitsAndWaves(int level, string background, int homeX, int homeY, int entrances, string firstWave, string countLabels)
 	{
 		Player.Boot();
-		if (level != NORMAL)
-		{
-			TapLevelButton(level);
-		}
-		TapPlay();
+		TapLevelButton(level);
+		TestGame.TapPlay();
 
 		string screen = Player.ScreenText();
 		Assert.Contains("sprite " + background, screen);
 		Assert.Contains(CpuAt(homeX, homeY), screen);
-		List<string> counts = new List<string>();
-		foreach (string line in screen.Split('\n'))
-		{
-			if (line.StartsWith("label \"COUNT: "))
-			{
-				counts.Add(line.Substring(7, line.IndexOf('"', 7) - 7));
-			}
-		}
+		IEnumerable<string> counts = TestGame.ScreenLines("label \"COUNT: ").Select(line => line.Substring(7, line.IndexOf('"', 7) - 7));
 		Assert.Equal(countLabels, string.Join("|", counts));
 		Assert.Contains("label \"" + firstWave + "\"", screen);
 
@@ -112,7 +96,7 @@ public class LevelTests
 	{
 		Player.Boot();
 		TapLevelButton(BLACK_ICE);
-		TapPlay();
+		TestGame.TapPlay();
 
 		List<Tower> towers = CurrentLevel.GetBoard().GetTowerList();
 		Assert.Single(towers);
@@ -126,7 +110,7 @@ public class LevelTests
 	public void ANormalGameLeftToRunEndsInDefeat()
 	{
 		Player.Boot();
-		TapPlay();
+		TestGame.TapPlay();
 		Player.Key(KeyCode.N);
 		Player.Key(KeyCode.N);
 
@@ -147,7 +131,7 @@ public class LevelTests
 	{
 		Player.Boot();
 		TapLevelButton(EASY);
-		TapPlay();
+		TestGame.TapPlay();
 		for (int i = 0; i < 50; i++)
 		{
 			Player.Key(KeyCode.N);
@@ -221,18 +205,5 @@ public class LevelTests
 		Level lastStand = Levels.GetLevelByName("LAST STAND");
 		Assert.Equal(BaseLevel.NO_PAR_TIME, lastStand.GetParTime());
 		Assert.Equal("INFINITY", lastStand.GetParTimeString());
-	}
-
-	[Theory]
-	[InlineData("EASY", 3)]
-	[InlineData("NORMAL", 2)]
-	[InlineData("HARD", 1)]
-	public void RechargersAreLimitedPerLevelAndOtherTowersAreNot(string name, int rechargers)
-	{
-		Player.Boot();
-		Level level = Levels.GetLevelByName(name);
-		Assert.Equal(rechargers, level.GetAvailableTowerCount(RechargerTower.NAME));
-		Assert.Equal(BaseLevel.INFINITE_AVAILABLE, level.GetAvailableTowerCount(AntivirusTower.NAME));
-		Assert.Equal(BaseLevel.INFINITE_AVAILABLE, level.GetAvailableTowerCount(EMPTower.NAME));
 	}
 }

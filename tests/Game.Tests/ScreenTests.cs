@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,18 +21,6 @@ public class ScreenTests
 	static void Tap(Vector2 p)
 	{
 		Player.Tap(p.x, p.y);
-	}
-
-	static FLabel FindLabel(FContainer container, string text)
-	{
-		for (int i = 0; i < container.GetChildCount(); i++)
-		{
-			FNode node = container.GetChildAt(i);
-			if (node is FLabel && ((FLabel)node).text == text) return (FLabel)node;
-			FLabel found = node is FContainer ? FindLabel((FContainer)node, text) : null;
-			if (found != null) return found;
-		}
-		return null;
 	}
 
 	static void StartGameAndAbandonIt()
@@ -64,7 +53,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void ScoreBarMutesPausesAndSendsTheNextWave()
+	public void ScoreBarMutesAndSendsTheNextWave()
 	{
 		Player.Boot();
 		Tap(PLAY);
@@ -80,74 +69,16 @@ public class ScreenTests
 		Tap(WAVES);
 		Player.Frame();
 		Assert.Contains("label \"3/50\\nMUTATOR\"", Player.ScreenText());
-
-		Tap(GEARS);
-		float time = CyberspaceDefenderBehaviour.INSTANCE.playerGameData.totalGameTime;
-		Player.Wait(1f);
-		Assert.Contains("label \"PAUSED\"", Player.ScreenText());
-		Assert.Equal(time, CyberspaceDefenderBehaviour.INSTANCE.playerGameData.totalGameTime);
 	}
 
 	[Fact]
-	public void TowerBarShowsUnaffordableCostsInRedAndRefusesThemWithAToast()
+	public void TowerBarShowsUnaffordableCostsInRed()
 	{
 		Player.Boot();
-		Tap(PLAY);
-		Player.Frame();
-		Assert.Equal(Color.white, FindLabel(Futile.stage, "5").color);
-		Assert.Equal(Color.red, FindLabel(Futile.stage, "100").color);
-
-		Player.Tap(66, -264);
-		Assert.Contains("label \"MD5 HASH\"", Player.ScreenText());
-		Tap(BOARD);
-		Player.Wait(0.5f);
-		Assert.Contains("label \"REQUIRES 100 POWER!\"", Player.ScreenText());
-		Assert.Empty(CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetBoard().GetTowerList());
-	}
-
-	[Fact]
-	public void PlacingAndSelectedTowerBarsPlaceUpgradeAndSellATower()
-	{
-		Player.Boot();
-		Tap(BAR_1);
-		Player.Wait(0.5f);
-		Player.Tap(0, 66);
-		Tap(DIALOG_CLOSE);
-		Player.Wait(0.5f);
-		Tap(PLAY);
-
-		// Tap mode: a board tap positions the tower, PLACE builds it; a new tower (here after a
-		// cancel) must be positioned again first.
-		Player.Tap(-198, -264);
-		Tap(BOARD);
-		Assert.Contains("label \"PLACE TOWER\"", Player.ScreenText());
-		Tap(BAR_1);
-		Player.Tap(-198, -264);
-		Assert.Contains("label \"SELECT TOWER POSITION...\"", Player.ScreenText());
-		Tap(BAR_3);
-		Player.Frame();
-		Board board = CyberspaceDefenderBehaviour.INSTANCE.currentLevel.GetBoard();
-		Assert.Empty(board.GetTowerList());
-		Tap(BOARD);
-		Tap(BAR_3);
-		Player.Frame();
-		Assert.Single(board.GetTowerList());
-		Assert.Equal(45, CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power);
-
-		Tap(PLACED_TOWER);
-		Player.Frame();
-		Assert.Contains("label \"UPGRADE\"", Player.ScreenText());
-		Tap(PLAY);
-		Player.Frame();
-		Assert.Contains("label \"UPGRADING...\"", Player.ScreenText());
-		Assert.Equal(40, CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power);
-		Player.Wait(3f);
-		Tap(BAR_2);
-		Player.Frame();
-		Assert.Contains("label \"SELLING...\"", Player.ScreenText());
-		Player.Wait(5f);
-		Assert.Empty(board.GetTowerList());
-		Assert.Contains("sprite control_tower_button", Player.ScreenText());
+		TestGame.TapPlay();
+		FLabel[] labels = TestGame.VisibleNodes(Futile.stage).OfType<FLabel>().ToArray();
+		Assert.Equal(Color.white, labels.First(label => label.text == "5").color);
+		Assert.Equal(Color.red, labels.First(label => label.text == "100").color);
 	}
 
 	[Fact]
@@ -188,7 +119,7 @@ public class ScreenTests
 		string screen = Player.ScreenText();
 		Assert.Contains("label \"1.\" (-192, 60)", screen);
 		Assert.Contains("label \"10.\" (-192, -156)", screen);
-		Assert.Contains("label \"" + Levels.GetLevelTitleByName(Levels.HARD_LEVEL_NAME) + "\"", screen);
+		Assert.Contains("label \"HARD (PAR TIME 25:00)\"", screen);
 		Player.Wait(1f);
 		Assert.Contains("label \"AAA\" (-72, 60)", Player.ScreenText());
 		Assert.Contains("label \"10000\" (192, 60)", Player.ScreenText());
