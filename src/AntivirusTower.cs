@@ -229,7 +229,7 @@ public class AntivirusTower : AimingTower {
 	}
 	
 	public override float GetRateOfFire(int level) {
-		return 1000f / RELOAD_TIME[level];
+		return 1 / (RELOAD_TIME[level] + FIRING_TIME);
 	}
 	
 	public override Tower Duplicate() {

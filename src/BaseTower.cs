@@ -270,8 +270,8 @@ public abstract class BaseTower : Serializable, Tower {
 	
 	/// <summary>
 	/// SetPosition recomputes the centre point, and the saved cx and cy then overwrite it. The
-	/// state is assigned directly rather than through SetState, so the saved stateElapsed is kept
-	/// and the animator is not rebuilt.
+	/// state is assigned directly rather than through SetState, so the saved stateElapsed is kept;
+	/// the base animator is then rebuilt for the loaded state and level.
 	/// </summary>
 	public virtual void Load(Serializer serializer, string keyPrefix) {
 		int x = serializer.LoadInt(keyPrefix, "x");
@@ -284,6 +284,7 @@ public abstract class BaseTower : Serializable, Tower {
 		kills = serializer.LoadInt(keyPrefix, "k");
 		state = serializer.LoadInt(keyPrefix, "s");
 		stateElapsed = serializer.LoadFloat(keyPrefix, "se");
+		CreateBaseAnimator();
 		selectedTarget = (Creep)serializer.LoadSerializableItem(keyPrefix, "st");
 	}
 }

@@ -48,11 +48,11 @@ public class Parser {
 		// we must loop around as many times as necessary until there are no include tags left)
 		bool loopAgain = true;
 		while (loopAgain) {
+			// The flag is reset at every pass and only the pass that finds an include leaves it
+			// true. The break then restarts the scan from index 0, so includes produced by an
+			// include are expanded on a later pass, and an emptied list ends the loop.
+			loopAgain = false;
 			for (int j=0; j<xmlTags.Count; j++) {
-				// The flag is reset at every index and only the pass that finds an include leaves
-				// it true. The break then restarts the scan from index 0, so includes produced by
-				// an include are expanded on a later pass.
-				loopAgain = false;
 				if ("include".Equals(xmlTags[j].name)) {
 					// Have to loop around again whenever we find an include
 					loopAgain = true;
@@ -89,9 +89,8 @@ public class Parser {
 
 						} catch (Exception e) {
 							// Type.GetType returns null for a name it cannot resolve, so creation
-							// throws and ends up here. A failed cast to Include, an error from
-							// GetContent and a repeated attribute in the generated content are
-							// also caught here.
+							// throws and ends up here. A failed cast to Include and an error from
+							// GetContent are also caught here.
 							Debug.Log ("Can't create include '"+classname+"'" + e.ToString());
 						}
 					}
@@ -547,8 +546,12 @@ public class Parser {
 				// There is no escaping: the value ends at the next '"', so a value cannot contain
 				// one.
 				if (c == '"') {
-					// A repeated attribute name within one tag makes Dictionary.Add throw
-					// ArgumentException, which this method does not catch.
+					// A repeated attribute name within one tag stops the parse like any other error.
+					if (currentXmlTag.attributesDictionary.ContainsKey(attrNameBuffer.ToString())) {
+						validLoad = false;
+						Debug.Log ("repeated attribute " + attrNameBuffer.ToString());
+						break;
+					}
 					currentXmlTag.attributesDictionary.Add (attrNameBuffer.ToString(), attrValueBuffer.ToString());
 					state = IN_TAG;
 				} else {
@@ -623,9 +626,9 @@ public class ParsedXMLTag {
 
 	public string name;
 	/// <summary>
-	/// Stays null for self-closing tags, because they never pass through IN_CONTENT.
+	/// Stays empty for self-closing tags, because they never pass through IN_CONTENT.
 	/// </summary>
-	public string content;
+	public string content = "";
 	public Dictionary<string, string> attributesDictionary = new Dictionary<string, string> ();
 
 	public ParsedXMLTag () {

@@ -307,6 +307,8 @@ public class CyberspaceDefenderBehaviour : MonoBehaviour
             // The backdrop fades in only on a fresh open, from alpha 0 up to 0.5 over 0.25 s.
             if (!usingExistingDialogLayerBackground)
             {
+                // A fade-out still running from a dialog just closed would hide the backdrop.
+                Go.killAllTweensWithTarget(_dialogLayerBackgroundButton);
                 _dialogLayerBackgroundButton.isVisible = true;
                 _dialogLayerBackgroundButton.alpha = 0f;
 
@@ -496,6 +498,7 @@ public class CyberspaceDefenderBehaviour : MonoBehaviour
         }
         else
         {
+            _interstitialAd.Destroy();
             CreateAndLoadInterstitial();
             // When the ad is not ready, the timer moves back a quarter period (150 s of 600). The
             // next attempt then comes about 150 s later rather than on every call.

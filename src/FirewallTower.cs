@@ -232,10 +232,10 @@ public class FirewallTower : AimingTower
 				{
 					vector = Vector2Utils.VectorBetweenPoints(_centrePoint, creep.centrePoint);
 					float angle = Vector2Utils.AngleFromUp(vector);
-					// Adding 1000 to both sides cancels out. The difference is not wrapped, so
-					// angles either side of the wrap point, e.g. 350 and 10, count as 340 apart
-					// and fall outside the 30 degree cone.
+					// Adding 1000 to both sides cancels out. The difference is wrapped, so angles
+					// either side of the wrap point, e.g. 350 and 10, count as 20 apart.
 					float diff = Math.Abs(aimingAngleDegrees + 1000 - (angle + 1000));
+					if (diff > 180) diff = 360 - diff;
 					
 					if (diff <= 30)
 					{
@@ -344,9 +344,8 @@ public class FirewallTower : AimingTower
 	
 	public override float GetRateOfFire (int level)
 	{
-		// Scaled by 1000 over one full cycle, e.g. 1000 / (2.6 + 0.4) gives about 333.3 at every
-		// level.
-		return 1000.0f / (RELOAD_TIME[level] + FIRING_TIME);
+		// One shot per full cycle, e.g. 1 / (2.6 + 0.4) gives about 0.33 at every level.
+		return 1 / (RELOAD_TIME[level] + FIRING_TIME);
 	}
 	
 	public override Tower Duplicate ()

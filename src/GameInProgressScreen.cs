@@ -168,6 +168,8 @@ public class GameInProgressScreen : BaseScreen
 			placingTowerControlBar.isVisible = true;
 			
 			EnableSelectedTowerSprites(false);
+			// A drag from a tower button has already shown the placing range.
+			rangeSprite.isVisible = placingTowerPositioningInProgress;
 			EnableCursor(false);
 		}
 		

@@ -64,7 +64,7 @@ public class HighscoresScreen : BaseScreen
         AddChild(levelLabel);
 
         // High scores.
-        float y = 0.125f * UIConstants.BOARD_SIZE;
+        float y = UIConstants.BOARD_POS.y + 0.125f * UIConstants.BOARD_SIZE;
         float deltaY = -0.05f * UIConstants.BOARD_SIZE;
         HiscoreTable table = Preferences.GetHiscoreTable(Preferences.GetSelectedLevelName());
         GoTweenConfig tweenConfig = null;

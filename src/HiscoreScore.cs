@@ -1,8 +1,9 @@
 using System;
+using System.Globalization;
 
 /// <summary>
-/// A single high-score entry. Its text form is "score,name,time,ticks", so a comma inside a name
-/// would break parsing.
+/// A single high-score entry. Its text form is "score,name,time,ticks"; a comma inside a name is
+/// read back as part of the name.
 /// </summary>
 public class HiscoreScore
 {
@@ -64,12 +65,12 @@ public class HiscoreScore
     }
 
     /// <summary>
-    /// The value is held as DateTime ticks. The -1 default that FromString uses would throw in the
-    /// DateTime constructor.
+    /// The value is held as DateTime ticks. The -1 default that FromString uses gives
+    /// DateTime.MinValue.
     /// </summary>
     public DateTime GetDateTime()
     {
-        return new DateTime(_dateTime);
+        return _dateTime < 0 ? DateTime.MinValue : new DateTime(_dateTime);
     }
 
     public void SetDateTime(long dateTime)
@@ -79,12 +80,12 @@ public class HiscoreScore
 
     public override string ToString()
     {
-        return score + "," + name + "," + time + "," + _dateTime;
+        return score + "," + name + "," + time.ToString(CultureInfo.InvariantCulture) + "," + _dateTime;
     }
 
     /// <summary>
     /// Fields missing from the end of the string fall back to " ", -1 and -1. A score field that
-    /// cannot be parsed throws, and Single.Parse uses the current culture.
+    /// cannot be parsed throws. The time is read in the invariant culture that ToString writes.
     /// </summary>
     public static HiscoreScore FromString(string s)
     {
@@ -92,6 +93,10 @@ public class HiscoreScore
 
         char[] delim = { ',' };
         string[] parts = s.Split(delim);
+        if (parts.Length > 4)
+        {
+            parts = new string[] { parts[0], String.Join(",", parts, 1, parts.Length - 3), parts[parts.Length - 2], parts[parts.Length - 1] };
+        }
         
         int score = Int32.Parse(parts[0]);
         string name = null;
@@ -109,7 +114,7 @@ public class HiscoreScore
 
         if (parts.Length > 2)
         {
-            t = Single.Parse(parts[2]);
+            t = Single.Parse(parts[2], CultureInfo.InvariantCulture);
         }
         else
         {

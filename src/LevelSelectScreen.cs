@@ -334,7 +334,8 @@ public class LevelSelectScreen : BaseScreen {
                 if(oldSelectedIndex != -1) {
                     selectSprites[oldSelectedIndex].element = selectButtonAtlasElements[oldSelectedIndex];
                     // Snaps the old button back to normal scale at once, while the new one bounces
-                    // up over half a second.
+                    // up over half a second. A bounce still running on the old one is stopped.
+                    Go.killAllTweensWithTarget(_selectButtonContainers[oldSelectedIndex]);
                     _selectButtonContainers[oldSelectedIndex].scale = 1f;
                 }
                 

@@ -178,8 +178,7 @@ public class MD5HashTower : BaseTower
 					{
 						hitCreepList.Add(creep);
 						// arcCreepList, arcAnimatorList and arcSpriteList are read together by
-						// index below, so entries are added to them in the same order.
-						arcCreepList.Add(creep);
+						// index below, so AddArc adds to all three or to none.
 						AddArc(creep);
 					}
 				}
@@ -326,6 +325,7 @@ public class MD5HashTower : BaseTower
 			sprite.anchorX = 0;
 			sprite.anchorY = 0.5f;
 			animator.target = sprite;
+			arcCreepList.Add(creep);
 			arcAnimatorList.Add(animator);
 			arcSpriteList.Add(sprite);
 			firingEffectsLayer.AddChild(sprite);

@@ -151,7 +151,7 @@ public class Preferences
         // The index picks a save slot, stored under the key "s.<index>"; every caller shown here
         // uses slot 0.
         String gameJson = PlayerPrefs.GetString("s." + index);
-        if (gameJson != null)
+        if (!String.IsNullOrEmpty(gameJson))
         {
             _serializer.data = JsonUtility.FromJson<SerializedData>(gameJson);
         }

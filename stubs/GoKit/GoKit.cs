@@ -89,6 +89,8 @@ public class GoTween : AbstractGoTween
 		onCompleteHandler = config.onCompleteHandler;
 	}
 
+	internal object target { get { return _target; } }
+
 	internal override float Advance(float dt)
 	{
 		_elapsed += dt;
@@ -202,6 +204,15 @@ public class Go : MonoBehaviour
 		GoTween tween = new GoTween(target, duration, config);
 		tween.play();
 		return tween;
+	}
+
+	/// <summary>Destroys the tweens of the target's properties, leaving them where they are.</summary>
+	public static void killAllTweensWithTarget(object target)
+	{
+		foreach (AbstractGoTween tween in tweens.ToArray())
+		{
+			if (tween is GoTween && ((GoTween)tween).target == target) tween.destroy();
+		}
 	}
 
 	private void Update()

@@ -113,6 +113,8 @@ public class BoardTests
 		// The level allows two rechargers; this one is dragged from its button and dropped.
 		Player.Down(TowerButtonX(RECHARGER), UIConstants.CONTROL_BAR_POS.y);
 		Player.Move(FingerX(8), FingerY(4));
+		Player.Frame();
+		Assert.Contains("sprite range", Player.ScreenText());
 		Player.Up(FingerX(8), FingerY(4));
 		Player.Frame();
 		screen = Player.ScreenText();
@@ -286,6 +288,14 @@ public class BoardTests
 		}
 		Assert.Equal(50, behind.GetCurrentLife());
 		Assert.Equal(1f, behind.GetMaxSpeed());
+
+		// Aimed straight up, the cone reaches across 0 degrees to a creep at about 350.
+		board = NewBoard();
+		Put(board, new FirewallTower(), 8, 8);
+		Creep across = Stand(board, Virus(board), 8f, 5.5f);
+		Stand(board, Virus(board), 8.5f, 6.5f);
+		Run(board, 0.1f);
+		Assert.Equal(48, across.GetCurrentLife());
 	}
 
 	[Theory]

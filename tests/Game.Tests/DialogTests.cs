@@ -170,6 +170,21 @@ public class DialogTests
 	[Fact]
 	public void AbandoningABeatenGameEntersInitialsIntoTheLevelsTable()
 	{
+		// A culture whose decimal separator is the table's field separator.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			AbandonABeatenGameAndEnterInitials();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	static void AbandonABeatenGameAndEnterInitials()
+	{
 		Player.Boot();
 		TestGame.TapPlay();
 		CyberspaceDefenderBehaviour.INSTANCE.playerGameData.score = 5500;
@@ -177,7 +192,9 @@ public class DialogTests
 		TapOn("label \"ABANDON GAME\"");
 		Player.Wait(0.5f);
 
+		// The pause menu's backdrop, fading out as it closed, stays under the new dialog.
 		string screen = Player.ScreenText();
+		Assert.Contains("sprite dialog_layer_background", screen);
 		Assert.Contains("label \"NEW HIGHSCORE!\"", screen);
 		Assert.Contains("label \"TOTAL: 0005500\"", screen);
 		Assert.Contains("label \"RANK: 6\"", screen);
@@ -195,6 +212,7 @@ public class DialogTests
 		HiscoreScore entry = Preferences.GetHiscoreTable(Preferences.GetSelectedLevelName()).GetScoreList()[5];
 		Assert.Equal("ZAA", entry.GetName());
 		Assert.Equal(5500, entry.GetScore());
+		Assert.Equal(CyberspaceDefenderBehaviour.INSTANCE.playerGameData.totalGameTime, entry.GetTime(), 3);
 		Assert.Equal("ZAA", Preferences.GetPreviousInitials());
 
 		TapOn("label \"HIGHSCORES\"");
@@ -241,6 +259,14 @@ public class DialogTests
 		}
 		Assert.Equal("ONE TWO THREE FOUR FIVE SIX SEVEN EIGHT NINE TEN ELEVEN TWELVE", text);
 		Assert.True(labels[0].scale > labels[1].scale);
+
+		// Self-closing tags are empty elements, and an include that yields no tags leaves none.
+		browser.RemoveFromContainer();
+		browser = ShowBrowser("<h1/><p/><p>AFTER</p>", 200, 400);
+		Assert.Equal("AFTER", VisibleLabels(browser).Single().text);
+		browser.RemoveFromContainer();
+		browser = ShowBrowser("<include classname=\"Nowhere\"/>", 200, 400);
+		Assert.Empty(VisibleLabels(browser));
 	}
 
 	[Fact]

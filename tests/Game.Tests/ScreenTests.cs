@@ -117,12 +117,13 @@ public class ScreenTests
 		Tap(BAR_2);
 
 		string screen = Player.ScreenText();
-		Assert.Contains("label \"1.\" (-192, 60)", screen);
-		Assert.Contains("label \"10.\" (-192, -156)", screen);
+		// The rows sit on the board, 12 above the screen's centre, as the title and level do.
+		Assert.Contains("label \"1.\" (-192, 72)", screen);
+		Assert.Contains("label \"10.\" (-192, -144)", screen);
 		Assert.Contains("label \"HARD (PAR TIME 25:00)\"", screen);
 		Player.Wait(1f);
-		Assert.Contains("label \"AAA\" (-72, 60)", Player.ScreenText());
-		Assert.Contains("label \"10000\" (192, 60)", Player.ScreenText());
+		Assert.Contains("label \"AAA\" (-72, 72)", Player.ScreenText());
+		Assert.Contains("label \"10000\" (192, 72)", Player.ScreenText());
 
 		Tap(BAR_1);
 		Player.Wait(0.5f);
