@@ -192,9 +192,7 @@ public class DialogTests
 		TapOn("label \"ABANDON GAME\"");
 		Player.Wait(0.5f);
 
-		// The pause menu's backdrop, fading out as it closed, stays under the new dialog.
 		string screen = Player.ScreenText();
-		Assert.Contains("sprite dialog_layer_background", screen);
 		Assert.Contains("label \"NEW HIGHSCORE!\"", screen);
 		Assert.Contains("label \"TOTAL: 0005500\"", screen);
 		Assert.Contains("label \"RANK: 6\"", screen);

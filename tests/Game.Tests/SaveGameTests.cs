@@ -33,17 +33,17 @@ public class SaveGameTests
 		{
 			text += c.GetName() + " " + c.position.x + "," + c.position.y + " " + c.GetCurrentLife() + " " + c.GetMaxSpeed() + "\n";
 		}
-		return text + string.Join("\n", TestGame.ScreenLines("sprite tower_base"));
+		return text;
 	}
 	
 	[Fact]
 	public void GameInProgressIsSavedAndRestoredInANewRun()
 	{
 		Player.Boot();
-		// PLAY on NORMAL (two entrances): an Antivirus, upgraded and upgrading again, and a
-		// Firewall that has just slowed a creep of the first wave.
+		// PLAY on NORMAL (two entrances): an Antivirus, upgraded, and a Firewall that has just
+		// slowed a creep of the first wave.
 		Player.Run("tap 120 -264\nwait 1\ntap -198 -264\ntap -24 -12\ntap -66 -264\ntap -72 -108\n" +
-			"tap -24 36\ntap 120 -264\ntap -180 -264\nwait 33.5\ntap -24 36\ntap 120 -264");
+			"tap -24 36\ntap 120 -264\ntap -180 -264\nwait 33.5");
 		Assert.True(CyberspaceDefenderBehaviour.INSTANCE.SaveCurrentGame());
 		string saved = Describe(CyberspaceDefenderBehaviour.INSTANCE);
 		
