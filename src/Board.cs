@@ -258,9 +258,9 @@ public abstract class Board : FContainer, Serializable
 		for(int i = 0; i < towerList.Count; i++)
 		{
 			Tower tower = towerList[i];
-			// A tower in state 5 is removed. Its tiles are freed and paths are recomputed, since
+			// A tower in STATE_SOLD is removed. Its tiles are freed and paths are recomputed, since
 			// freed tiles can open shorter routes.
-			if(5 == tower.GetState())
+			if(BaseTower.STATE_SOLD == tower.GetState())
 			{
 				towerList.RemoveAt(i);
 				i--;
@@ -420,7 +420,7 @@ public abstract class Board : FContainer, Serializable
 				 * Duplicate the creep for each entrance point after
 				 * the first one.
 				 */
-				nextCreep = (Creep)creep.Duplicate();
+				nextCreep = creep.Duplicate();
 			}
 			
 			nextCreep.parent = this;
@@ -552,7 +552,7 @@ public abstract class Board : FContainer, Serializable
 			Creep creep = creepList[i];
 			creep.parent = this;
 			creep.CreateContainer();
-			((HasFContainerVisual)creep).UpdateContainer(0);
+			creep.UpdateContainer(0);
 			creepLayer.AddChild(creep.container);
 		}
 

@@ -44,7 +44,7 @@ public class SelectedTowerControlBarContainer : FContainer
 	protected ProgressBarFContainer progressBarContainer;
 	
 	/// <summary>
-	/// True if the previous HandleUpdate saw state 3. It lets the end of an upgrade be noticed
+	/// True if the previous HandleUpdate saw STATE_UPGRADING. It lets the end of an upgrade be noticed
 	/// once.
 	/// </summary>
 	protected bool wasUpgrading;
@@ -70,8 +70,6 @@ public class SelectedTowerControlBarContainer : FContainer
 		FSprite cancelIconSprite = new FSprite("back_icon");
 		cancelIconSprite.x = -1.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
 		cancelIconSprite.y = 5;
-		// The division runs in whichever numeric type CONTROL_BAR_HEIGHT has. If that type is an
-		// integer, the scale is truncated.
 		cancelIconSprite.scale = UIConstants.CONTROL_BAR_HEIGHT/2 / 100;
 		AddChild(cancelIconSprite);
 		
@@ -256,14 +254,14 @@ public class SelectedTowerControlBarContainer : FContainer
 		
 		selectedTowerLevel = selectedTower.level;
 		
-		// States 0–2 show the idle upgrade controls. 3 shows "UPGRADING..." and 4 shows
-		// "SELLING...", each with progress. 5 ends selection. Any other value changes nothing.
+		// READY, FIRING and RELOADING show the idle upgrade controls. UPGRADING shows "UPGRADING..."
+		// and SELLING shows "SELLING...", each with progress. SOLD ends selection. Any other value changes nothing.
 		// detonatingLabel is never made visible here.
 		switch(selectedTower.GetState())
 		{
-		case 0:
-		case 1:
-		case 2:
+		case BaseTower.STATE_READY:
+		case BaseTower.STATE_FIRING:
+		case BaseTower.STATE_RELOADING:
 			descriptionLabel.isVisible = true;
 			upgradeIcon.isVisible = true;
 			
@@ -291,7 +289,7 @@ public class SelectedTowerControlBarContainer : FContainer
 			
 			progressBarContainer.isVisible = false;
 			break;
-		case 4:
+		case BaseTower.STATE_SELLING:
 			sellingLabel.isVisible = true;
 			
 			descriptionLabel.isVisible = false;
@@ -308,7 +306,7 @@ public class SelectedTowerControlBarContainer : FContainer
 			progressBarContainer.isVisible = true;
 			progressBarContainer.SetProportion(selectedTower.GetCurrentStateProportion());
 			break;
-		case 3:
+		case BaseTower.STATE_UPGRADING:
 			upgradingLabel.isVisible = true;
 			
 			descriptionLabel.isVisible = false;
@@ -325,21 +323,21 @@ public class SelectedTowerControlBarContainer : FContainer
 			progressBarContainer.isVisible = true;
 			progressBarContainer.SetProportion(selectedTower.GetCurrentStateProportion());
 			break;
-		case 5:
+		case BaseTower.STATE_SOLD:
 			//the tower is done, so go back to choosing a tower
 			parent.SetState(GameState.CHOOSING_TOWER);
 			break;
 		}
 		
-		// Runs once on the first frame after state 3 ends, so the range sprites show the upgraded
+		// Runs once on the first frame after STATE_UPGRADING ends, so the range sprites show the upgraded
 		// tower.
-		if(wasUpgrading && selectedTower.GetState() != 3)
+		if(wasUpgrading && selectedTower.GetState() != BaseTower.STATE_UPGRADING)
 		{
 			//refresh so that attack range updates
 			parent.UpdateSelectedTowerSprites();
 		}
 		
-		if(selectedTower.GetState() == 3)
+		if(selectedTower.GetState() == BaseTower.STATE_UPGRADING)
 		{
 			wasUpgrading = true;
 		}
@@ -421,23 +419,22 @@ public class SelectedTowerControlBarContainer : FContainer
 	}
 	
 	/// <summary>
-	/// Starts a sale only if the tower can be sold and is not already selling (4), finished (5) or
-	/// upgrading (3).
+	/// Starts a sale only if the tower can be sold and is not already selling, sold or upgrading.
 	/// </summary>
 	public void SellSelectedTower()
 	{
-		if(selectedTower != null && selectedTower.IsPlayerSellable() && selectedTower.GetState() != 4 && selectedTower.GetState() != 5 && selectedTower.GetState() != 3)
+		if(selectedTower != null && selectedTower.IsPlayerSellable() && selectedTower.GetState() != BaseTower.STATE_SELLING && selectedTower.GetState() != BaseTower.STATE_SOLD && selectedTower.GetState() != BaseTower.STATE_UPGRADING)
 		{
-			selectedTower.SetState(4);
+			selectedTower.SetState(BaseTower.STATE_SELLING);
 		}
 	}
 	
 	public void DetonateSelectedTower()
 	{
-		// A detonating tower can only be triggered from state 0.
-		if(selectedTower != null && selectedTower.IsDetonatingType() && selectedTower.GetState() == 0)
+		// A detonating tower can only be triggered from STATE_READY.
+		if(selectedTower != null && selectedTower.IsDetonatingType() && selectedTower.GetState() == BaseTower.STATE_READY)
 		{
-			selectedTower.SetState(1);
+			selectedTower.SetState(BaseTower.STATE_FIRING);
 		}
 	}
 	
@@ -448,8 +445,8 @@ public class SelectedTowerControlBarContainer : FContainer
 	
 	/// <summary>
 	/// Power is taken before Upgrade() is called. Both branches need enough power and a level below
-	/// MAX_LEVEL. The detonating branch also needs state 0, and the other branch rejects states 3,
-	/// 4 and 5.
+	/// MAX_LEVEL. The detonating branch also needs STATE_READY, and the other branch rejects
+	/// UPGRADING, SELLING and SOLD.
 	/// </summary>
 	public void UpgradeSelectedTower()
 	{
@@ -457,7 +454,7 @@ public class SelectedTowerControlBarContainer : FContainer
 		{
 			if(selectedTower.IsDetonatingType())
 			{
-				if(selectedTower.GetState() == 0 && selectedTower.level < BaseTower.MAX_LEVEL && CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power >= selectedTower.GetUpgradeCost())
+				if(selectedTower.GetState() == BaseTower.STATE_READY && selectedTower.level < BaseTower.MAX_LEVEL && CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power >= selectedTower.GetUpgradeCost())
 				{
 					parent.AddPlayerPower(-selectedTower.GetUpgradeCost());
 					selectedTower.Upgrade();
@@ -465,7 +462,7 @@ public class SelectedTowerControlBarContainer : FContainer
 			}
 			else
 			{
-				if(selectedTower.GetState() != 4 && selectedTower.GetState() != 5 && selectedTower.GetState() != 3 && selectedTower.level < BaseTower.MAX_LEVEL && CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power >= selectedTower.GetUpgradeCost())
+				if(selectedTower.GetState() != BaseTower.STATE_SELLING && selectedTower.GetState() != BaseTower.STATE_SOLD && selectedTower.GetState() != BaseTower.STATE_UPGRADING && selectedTower.level < BaseTower.MAX_LEVEL && CyberspaceDefenderBehaviour.INSTANCE.playerGameData.power >= selectedTower.GetUpgradeCost())
 				{
 					parent.AddPlayerPower(-selectedTower.GetUpgradeCost());
 					selectedTower.Upgrade();
