@@ -219,7 +219,7 @@ public abstract class BaseCreep : Creep, HasFContainerVisual, Serializable, Move
 		
 		for(int i = 0; i < creepEffectList.Count; i++)
 		{
-			CreepEffect creepEffect = (CreepEffect)creepEffectList[i];
+			CreepEffect creepEffect = creepEffectList[i];
 			
 			tempMaxSpeed = creepEffect.GetMaxSpeed(tempMaxSpeed);
 		}
@@ -234,7 +234,7 @@ public abstract class BaseCreep : Creep, HasFContainerVisual, Serializable, Move
 		
 		for(int i = 0; i < creepEffectList.Count; i++)
 		{
-			CreepEffect creepEffect = (CreepEffect)creepEffectList[i];
+			CreepEffect creepEffect = creepEffectList[i];
 			
 			tempArmour = creepEffect.GetArmour(tempArmour);
 		}
@@ -249,7 +249,7 @@ public abstract class BaseCreep : Creep, HasFContainerVisual, Serializable, Move
 		
 		for(int i = 0; i < creepEffectList.Count; i++)
 		{
-			CreepEffect creepEffect = (CreepEffect)creepEffectList[i];
+			CreepEffect creepEffect = creepEffectList[i];
 			
 			tempHealRate = creepEffect.GetHealRate(tempHealRate);
 		}
@@ -423,7 +423,7 @@ public abstract class BaseCreep : Creep, HasFContainerVisual, Serializable, Move
 			while(!atDestination && moveDistance > 0)
 			{
 				//get current path step
-				Step currentPathStep = (Step)path.getStep(currentPathStepIndex);
+				Step currentPathStep = path.getStep(currentPathStepIndex);
 				
 				//calculate distance to step
 				nextPathStepPosition.Set(currentPathStep.getX(), currentPathStep.getY());
@@ -471,7 +471,7 @@ public abstract class BaseCreep : Creep, HasFContainerVisual, Serializable, Move
 		
 		for(int i = 0; i < creepEffectList.Count; i++)
 		{
-			CreepEffect creepEffect = (CreepEffect)creepEffectList[i];
+			CreepEffect creepEffect = creepEffectList[i];
 			creepEffect.Update(seconds);
 			
 			// i-- makes up for RemoveAt shifting the rest of the list down, so no effect is

@@ -187,8 +187,8 @@ public class UIConstants
 	
 	protected static void CalculateScreenSizeAndPosition()
 	{
-		float heightScale = (float)Futile.screen.height / GAME_HEIGHT;
-		float widthScale = (float)Futile.screen.width / GAME_WIDTH;
+		float heightScale = Futile.screen.height / GAME_HEIGHT;
+		float widthScale = Futile.screen.width / GAME_WIDTH;
 		
 		if(heightScale < widthScale)
 		{
