@@ -223,7 +223,7 @@ public class HighscoresScreen : BaseScreen
         AddLabel("LEVELS", UIConstants.CONTROL_BAR_POS.x - 0.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH, UIConstants.CONTROL_BAR_POS.y - 22.5f, UIConstants.CONTROL_BUTTON_LABEL_SCALE);
         Button controlBarRightButton = new ChangeElementButton("control_button_2", "control_button_2_active");
         // This button sits one full button width right of centre, unlike the half-width offsets
-        // used for the two buttons on the left. That suggests it is wider.
+        // used for the two buttons on the left, as its art is twice as wide.
         controlBarRightButton.x = UIConstants.CONTROL_BAR_POS.x + 1f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
         controlBarRightButton.y = UIConstants.CONTROL_BAR_POS.y;
         controlBarRightButton.scale = UIConstants.CONTROL_BAR_HEIGHT / 72f;

@@ -89,8 +89,6 @@ public class HiscoreScore
     /// </summary>
     public static HiscoreScore FromString(string s)
     {
-        HiscoreScore hiscoreScore = null;
-
         char[] delim = { ',' };
         string[] parts = s.Split(delim);
         if (parts.Length > 4)
@@ -130,8 +128,6 @@ public class HiscoreScore
             dateTime = -1L;
         }
 
-        hiscoreScore = new HiscoreScore(score, name, t, dateTime);
-
-        return hiscoreScore;
+        return new HiscoreScore(score, name, t, dateTime);
     }
 }

@@ -175,8 +175,7 @@ public class HiscoreTable
 
         for (int index = 0; index < parts.Length; index++)
         {
-            HiscoreScore HiscoreScore = HiscoreScore.FromString(parts[index]);
-            hiscoreTable.AddScore(HiscoreScore);
+            hiscoreTable.AddScore(HiscoreScore.FromString(parts[index]));
         }
 
         return hiscoreTable;

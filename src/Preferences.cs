@@ -92,11 +92,7 @@ public class Preferences
 
     public static bool IsCursorOffset()
     {
-        bool cursorOffset = false;
-        
-        cursorOffset = GetPlayerPrefsBoolean("cursorOffset", true);
-
-        return cursorOffset;
+        return GetPlayerPrefsBoolean("cursorOffset", true);
     }
 
     public static void SetCursorOffset(bool cursorOffset)
@@ -106,23 +102,23 @@ public class Preferences
 
     public static HiscoreTable GetHiscoreTable(string levelName)
     {
-        HiscoreTable _hiscoreTable = null;
+        HiscoreTable hiscoreTable = null;
 		// Each level has its own table under the key "<levelName>.hiscoreTable". If nothing is
 		// stored, a default table is built.
 		string tableData = PlayerPrefs.GetString(levelName + ".hiscoreTable", null);
 		
 		if(!String.IsNullOrEmpty(tableData))
 		{
-			_hiscoreTable = HiscoreTable.FromString(tableData);
+			hiscoreTable = HiscoreTable.FromString(tableData);
 		}
 		
-		if(_hiscoreTable == null)
+		if(hiscoreTable == null)
 		{
-			_hiscoreTable = HiscoreTable.GetEmptyHiscoreTable();
+			hiscoreTable = HiscoreTable.GetEmptyHiscoreTable();
 		}
         
-		_hiscoreTable.SetTitle("HIGHSCORES (" + levelName + ")");
-		return _hiscoreTable;
+		hiscoreTable.SetTitle("HIGHSCORES (" + levelName + ")");
+		return hiscoreTable;
     }
 	
 	public static void SetHiscoreTable(string levelName, HiscoreTable hiscoreTable)
@@ -148,8 +144,7 @@ public class Preferences
     {
         _serializer.Reset();
 
-        // The index picks a save slot, stored under the key "s.<index>"; every caller shown here
-        // uses slot 0.
+        // The index picks a save slot, stored under the key "s.<index>"; every caller uses slot 0.
         String gameJson = PlayerPrefs.GetString("s." + index);
         if (!String.IsNullOrEmpty(gameJson))
         {

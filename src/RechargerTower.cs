@@ -269,16 +269,14 @@ public class RechargerTower : BaseTower
 	
 	public override bool Upgrade ()
 	{
-		bool upgradeResult = base.Upgrade();
-		return upgradeResult;
+		return base.Upgrade();
 	}
 	
 	public override void Show()
 	{
 		if(turretLayer != null)
 		{
-			// rechargeSprite is added before base.Show, so the turret sprite presumably draws on
-			// top of it.
+			// rechargeSprite is added before base.Show, so the turret sprite draws on top of it.
 			turretLayer.AddChild(rechargeSprite);
 		}
 		base.Show();
