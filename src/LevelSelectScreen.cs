@@ -214,33 +214,33 @@ public class LevelSelectScreen : BaseScreen {
         settingsIcon.scale = UIConstants.SCORE_BAR_HEIGHT / 64f;
         AddChild(settingsIcon);
         
-        Button settingsButton2 = new ChangeElementButton("control_button", "control_button_active");
-        settingsButton2.x = UIConstants.CONTROL_BAR_POS.x - 1.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
-        settingsButton2.y = UIConstants.CONTROL_BAR_POS.y;
-        settingsButton2.scale = UIConstants.CONTROL_BAR_HEIGHT / 72f;
-        settingsButton2.SignalRelease += HandleOptionsButtonSignalRelease;
-        AddChild(settingsButton2);
+        Button optionsButton = new ChangeElementButton("control_button", "control_button_active");
+        optionsButton.x = UIConstants.CONTROL_BAR_POS.x - 1.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
+        optionsButton.y = UIConstants.CONTROL_BAR_POS.y;
+        optionsButton.scale = UIConstants.CONTROL_BAR_HEIGHT / 72f;
+        optionsButton.SignalRelease += HandleOptionsButtonSignalRelease;
+        AddChild(optionsButton);
         
-        FSprite settingsIcon2 = new FSprite("settings_icon");
-        settingsIcon2.x = UIConstants.CONTROL_BAR_POS.x - 1.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
-        settingsIcon2.y = UIConstants.CONTROL_BAR_POS.y + 5f;
-        settingsIcon2.scale = UIConstants.CONTROL_BAR_HEIGHT / 2f / 100f;
-        AddChild(settingsIcon2);
+        FSprite optionsIcon = new FSprite("settings_icon");
+        optionsIcon.x = UIConstants.CONTROL_BAR_POS.x - 1.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
+        optionsIcon.y = UIConstants.CONTROL_BAR_POS.y + 5f;
+        optionsIcon.scale = UIConstants.CONTROL_BAR_HEIGHT / 2f / 100f;
+        AddChild(optionsIcon);
         
         AddLabel("OPTIONS", UIConstants.CONTROL_BAR_POS.x - 1.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH, UIConstants.CONTROL_BAR_POS.y - 22.5f, UIConstants.CONTROL_BUTTON_LABEL_SCALE);
         
-        Button highscorescopeButton = new ChangeElementButton("control_button", "control_button_active");
-        highscorescopeButton.x = UIConstants.CONTROL_BAR_POS.x - 0.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
-        highscorescopeButton.y = UIConstants.CONTROL_BAR_POS.y;
-        highscorescopeButton.scale = UIConstants.CONTROL_BAR_HEIGHT / 72f;
-        highscorescopeButton.SignalRelease += HandleHighscoresButtonSignalRelease;
-        AddChild(highscorescopeButton);
+        Button highscoresButton = new ChangeElementButton("control_button", "control_button_active");
+        highscoresButton.x = UIConstants.CONTROL_BAR_POS.x - 0.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
+        highscoresButton.y = UIConstants.CONTROL_BAR_POS.y;
+        highscoresButton.scale = UIConstants.CONTROL_BAR_HEIGHT / 72f;
+        highscoresButton.SignalRelease += HandleHighscoresButtonSignalRelease;
+        AddChild(highscoresButton);
         
-        FSprite highscorescopeIcon = new FSprite("highscores_icon");
-        highscorescopeIcon.x = UIConstants.CONTROL_BAR_POS.x - 0.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
-        highscorescopeIcon.y = UIConstants.CONTROL_BAR_POS.y + 5f;
-        highscorescopeIcon.scale = UIConstants.CONTROL_BAR_HEIGHT / 2f / 100f;
-        AddChild(highscorescopeIcon);
+        FSprite highscoresIcon = new FSprite("highscores_icon");
+        highscoresIcon.x = UIConstants.CONTROL_BAR_POS.x - 0.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH;
+        highscoresIcon.y = UIConstants.CONTROL_BAR_POS.y + 5f;
+        highscoresIcon.scale = UIConstants.CONTROL_BAR_HEIGHT / 2f / 100f;
+        AddChild(highscoresIcon);
         
         AddLabel("HIGHSCORES", UIConstants.CONTROL_BAR_POS.x - 0.5f * UIConstants.CONTROL_BAR_BUTTON_WIDTH, UIConstants.CONTROL_BAR_POS.y - 22.5f, UIConstants.CONTROL_BUTTON_LABEL_SCALE);
         
