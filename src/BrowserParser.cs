@@ -203,7 +203,7 @@ public class Parser {
 						// add a word corresponding to the space
 						if (j != 0) {
 							Word spaceWord = new Word ();
-							spaceWord.text = " ";
+							spaceWord.text = SPACE;
 							spaceWord.scalingFactor = 1f;
 							spaceWord.SetFont (defaultFontName, bold, italic);
 							para.wordList.Add (spaceWord);
@@ -241,7 +241,7 @@ public class Parser {
 				for (int j = 0; j < words.Length; j++) {
 					if (j != 0) {
 						Word spaceWord = new Word();
-						spaceWord.text = " ";
+						spaceWord.text = SPACE;
 						spaceWord.scalingFactor = 1f;
 						spaceWord.SetFont(defaultFontName, true, false);
 						element.wordList.Add(spaceWord);
@@ -263,7 +263,7 @@ public class Parser {
 				for (int j = 0; j < words.Length; j++) {
 					if (j != 0) {
 						Word spaceWord = new Word();
-						spaceWord.text = " ";
+						spaceWord.text = SPACE;
 						spaceWord.scalingFactor = 1f;
 						spaceWord.SetFont(defaultFontName, true, false);
 						element.wordList.Add(spaceWord);
@@ -285,7 +285,7 @@ public class Parser {
 				for (int j = 0; j < words.Length; j++) {
 					if (j != 0) {
 						Word spaceWord = new Word();
-						spaceWord.text = " ";
+						spaceWord.text = SPACE;
 						spaceWord.scalingFactor = 1f;
 						spaceWord.SetFont(defaultFontName, true, false);
 						element.wordList.Add(spaceWord);

@@ -10,15 +10,15 @@ namespace Daldenix
 		public CreditsDialog() : base("CREDITS", "dialogs/credits")
 		{
 			// The label reads "VERSION: 2.5 free".
-			string currentReleaseResourceVersion = "2.5";
-			currentReleaseResourceVersion += " free";
-			FLabel releaseResourcesLabel = new FLabel(UIConstants.STYLE.fontNameBoldItalic, "VERSION: " + currentReleaseResourceVersion);
+			string version = CyberspaceDefenderBehaviour.VERSION;
+			version += " free";
+			FLabel versionLabel = new FLabel(UIConstants.STYLE.fontNameBoldItalic, "VERSION: " + version);
 			// With anchorY set to 0 the label's bottom edge sits at y = -220.
-			releaseResourcesLabel.anchorY = 0;
-			releaseResourcesLabel.y = -220;
-			releaseResourcesLabel.color = UIConstants.STYLE.color;
-			releaseResourcesLabel.scale = UIConstants.STYLE.defaultLabelScale * 0.6f;
-			AddChild(releaseResourcesLabel);
+			versionLabel.anchorY = 0;
+			versionLabel.y = -220;
+			versionLabel.color = UIConstants.STYLE.color;
+			versionLabel.scale = UIConstants.STYLE.defaultLabelScale * 0.6f;
+			AddChild(versionLabel);
 		}
 	}
 }
