@@ -26,7 +26,7 @@ public class BaseLevel : Level
 	/// <summary>
 	/// The creep wave sequence, built on the first call to GetCreepWaveSequence.
 	/// </summary>
-	protected CreepWaveSequence fw;
+	protected CreepWaveSequence creepWaveSequence;
 	
 	protected LevelProgressTracker levelProgressTracker;
 	
@@ -80,10 +80,10 @@ public class BaseLevel : Level
 	}
 	
 	public virtual CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
-			fw = new DefaultCreepWaveSequence(board, 1f, 1f);
+		if (creepWaveSequence == null) {
+			creepWaveSequence = new DefaultCreepWaveSequence(board, 1f, 1f);
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 	
 	public virtual int GetAvailableTowerCount(string towerName) {
@@ -153,7 +153,7 @@ public class BaseLevel : Level
 	
 	public virtual void Load(Serializer serializer, string keyPrefix) {
 		board.Load(serializer, keyPrefix + "b");
-		fw = (CreepWaveSequence)serializer.LoadSerializableItem(keyPrefix, "fw");
+		creepWaveSequence = (CreepWaveSequence)serializer.LoadSerializableItem(keyPrefix, "fw");
 		levelProgressTracker = (LevelProgressTracker)serializer.LoadSerializableItem(keyPrefix, "lpt");
 		levelProgressTracker.parent = this;
 	}

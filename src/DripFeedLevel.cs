@@ -8,12 +8,12 @@ public class DripFeedLevel : BaseLevel {
 	}
 
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
+		if (creepWaveSequence == null) {
 			// Life multiplier 0.6 and bounty multiplier 0.5. The sequence is created on the first
 			// call and the same one is returned afterwards.
-			fw = new DripFeedWaveSequence(board, 0.6f, 0.5f);
+			creepWaveSequence = new DripFeedWaveSequence(board, 0.6f, 0.5f);
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 	
 	public override int GetAvailableTowerCount(string towerName) {

@@ -22,12 +22,12 @@ public class EasyLevel : BaseLevel
 	/// Gets the CreepWaveSequence for this level. The max life multiplier is 0.5f and the power bounty multiplier is 2f.
 	/// </summary>
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
+		if (creepWaveSequence == null) {
 			// Life multiplier 0.5 and bounty multiplier 2 make creeps weaker and kills worth more.
 			// The sequence is built on the first call and reused after that.
-			fw = new DefaultCreepWaveSequence(board, 0.5f, 2f);
+			creepWaveSequence = new DefaultCreepWaveSequence(board, 0.5f, 2f);
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 	
 	/// <summary>

@@ -11,10 +11,10 @@ public class ForkedPathLevel : BaseLevel
 	}
 	
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
+		if (creepWaveSequence == null) {
 			// Both multipliers are 1, and tower counts come unchanged from the base level.
-			fw = new DefaultCreepWaveSequence(board, 1f, 1f);
+			creepWaveSequence = new DefaultCreepWaveSequence(board, 1f, 1f);
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 }

@@ -15,12 +15,12 @@ public class HardLevel : BaseLevel
 	}
 	
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
+		if (creepWaveSequence == null) {
 			// Creeps get 1.5 times life at normal bounty. The sequence is built once and then
 			// reused.
-			fw = new DefaultCreepWaveSequence(board, 1.5f, 1f);
+			creepWaveSequence = new DefaultCreepWaveSequence(board, 1.5f, 1f);
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 	
 	public override int GetAvailableTowerCount(string towerName) {

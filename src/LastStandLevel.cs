@@ -20,12 +20,12 @@ public class LastStandLevel : InfiniteLevel
 	/// the <see cref="CreepWaveSequence"/>.
 	/// </returns>
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
+		if (creepWaveSequence == null) {
 			// The board is kept so waves can be built on demand. Because this sequence reports an
 			// infinite count, this level derives from InfiniteLevel.
-			fw = new LastStandCreepWaveSequence(board);
+			creepWaveSequence = new LastStandCreepWaveSequence(board);
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 	
 	public override int GetAvailableTowerCount(string towerName) {

@@ -13,10 +13,10 @@ public class TrojanSwarmLevel : BaseLevel
 	}
 	
 	public override CreepWaveSequence GetCreepWaveSequence() {
-		if (fw == null) {
+		if (creepWaveSequence == null) {
 			// Both multipliers are 1. Waves start 30s apart as in DefaultCreepWaveSequence; a
 			// wave of ten trojans sent 1s apart spans 9s.
-			fw = new CreepWaveSequence();
+			creepWaveSequence = new CreepWaveSequence();
 			for (int i = 1; i <= 50; i++) {
 				CreepWave creepWave = new CreepWave();
 				creepWave.SetIndicatorIndex(CreepWave.TROJAN_INDICATOR);
@@ -41,9 +41,9 @@ public class TrojanSwarmLevel : BaseLevel
 					}
 				}
 				
-				fw.AddCreepWave(creepWave, 30f);
+				creepWaveSequence.AddCreepWave(creepWave, 30f);
 			}
 		}
-		return fw;
+		return creepWaveSequence;
 	}
 }

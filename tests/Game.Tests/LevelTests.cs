@@ -184,13 +184,13 @@ public class LevelTests
 	{
 		public override CreepWaveSequence GetCreepWaveSequence()
 		{
-			if (fw == null)
+			if (creepWaveSequence == null)
 			{
-				fw = new CreepWaveSequence();
-				fw.AddCreepWave(new CreepWave(), 65f);
-				fw.AddCreepWave(new CreepWave(), 30.5f);
+				creepWaveSequence = new CreepWaveSequence();
+				creepWaveSequence.AddCreepWave(new CreepWave(), 65f);
+				creepWaveSequence.AddCreepWave(new CreepWave(), 30.5f);
 			}
-			return fw;
+			return creepWaveSequence;
 		}
 	}
 
