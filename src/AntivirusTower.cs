@@ -60,7 +60,7 @@ public class AntivirusTower : AimingTower {
 			return _level;
 		}
 		set {
-			int temp = _level;
+			int prevLevel = _level;
 			if ( value < BaseTower.STARTING_LEVEL )
 				_level = BaseTower.STARTING_LEVEL;
 			else if ( value > BaseTower.MAX_LEVEL )
@@ -70,7 +70,7 @@ public class AntivirusTower : AimingTower {
 			
 			// The sprite is swapped only when the level actually changes after clamping to
 			// STARTING_LEVEL..MAX_LEVEL.
-			if ( temp != _level )
+			if ( prevLevel != _level )
 				turretSprite.element = TURRET_ATLAS_ELEMENTS[_level];
 		}
 	}

@@ -72,7 +72,7 @@ public class BlackIceTower : AimingTower {
 			return _level;
 		}
 		set {
-			int temp = _level;
+			int prevLevel = _level;
 			if ( value < BaseTower.STARTING_LEVEL )
 				_level = BaseTower.STARTING_LEVEL;
 			else if ( value > BaseTower.MAX_LEVEL )
@@ -80,7 +80,7 @@ public class BlackIceTower : AimingTower {
 			else
 				_level = value;
 			
-			if ( temp != _level )
+			if ( prevLevel != _level )
 				turretSprite.element = TURRET_ATLAS_ELEMENTS[_level];
 		}
 	}

@@ -15,18 +15,12 @@ public class EMPTower : BaseTower
 	public static FSpriteAnimation TURRET_BUBBLES_ANIMATION;
 	
 	public static string NAME = "E.M.P.";
-	//Implemented
 	protected static int[] BUY = {100, 100, 100, 100, 100, 100};
-	//Implemented
 	protected static float[] DAMAGE = {25, 50, 100, 200, 500, 1000};
-	//Implemented
 	protected static float[] SPEED_FACTOR = {0.5f, 0.4f, 0.3f, 0.2f, 0.1f, 0.0f};
-	//Implemented
 	protected static float[] ARMOUR_PIERCING = {0.5f, 0.6f, 0.7f, 0.8f, 0.9f, 1.0f};
-	//Implemented
 	protected static float[] EFFECT_DURATION = {3.0f, 4.0f, 5.0f, 6.0f, 7.0f, 8.0f};
 	
-	//Implemented
 	protected static string[] DESCRIPTION = {"DAMAGE: 25 [+25]\nSPEED: 50% [-10%]\nWEAKEN ARMOUR: 50% [+10%]", 
 	                                         "DAMAGE: 50 [+50]\nSPEED: 40% [-10%]\nWEAKEN ARMOUR: 60% [+10%]",
 	                                         "DAMAGE: 100 [+100]\nSPEED: 30% [-10%]\nWEAKEN ARMOUR: 70% [+10%]",

@@ -14,22 +14,16 @@ public class FirewallTower : AimingTower
 	public static FSpriteAnimation BEAM_FIRING_ANIMATION;
 	
 	public static string NAME = "FIREWALL";
-	//Implemented
 	protected static float[] RELOAD_TIME = {2.6f, 2.6f, 2.6f, 2.6f, 2.6f, 2.6f}; //secs
-	//Implemented
 	protected static float[] RANGE = {4.0f, 4.0f, 4.0f, 4.0f, 4.0f, 4.0f};
-	//Implemented
 	protected static float[] DAMAGE = {2.0f, 4.0f, 6.0f, 8.0f, 10.0f, 20.0f};
-	//Implemented
 	protected static float[] SPEED_FACTOR = {0.9f, 0.8f, 0.7f, 0.6f, 0.5f, 0.5f};
-	//Implemented
-	protected static float[] SPEED_EFFECT_INTERVAL = {1.5f, 1.5f, 1.5f, 1.5f, 1.5f, 3.0f};
+	protected static float[] SPEED_EFFECT_DURATION = {1.5f, 1.5f, 1.5f, 1.5f, 1.5f, 3.0f};
 	
 	protected static float FIRING_TIME = 0.4f;
 	protected static int[] BUY = {20, 20, 20, 20, 20, 100};
 	protected static int[] SELL = {12, 24, 36, 48, 60, 120};
 	
-	//Implemented
 	protected static string[] DESCRIPTION = {"DAMAGE: 2 [+2]\nSPEED: 90% [-10%]\nDURATION: 1.5 SECS", 
 		"DAMAGE: 4 [+2]\nSPEED: 80% [-10%]\nDURATION: 1.5 SECS",
 		"DAMAGE: 6 [+2]\nSPEED: 70% [-10%]\nDURATION: 1.5 SECS",
@@ -257,7 +251,7 @@ public class FirewallTower : AimingTower
 				else
 				{
 					SlowingCreepEffect speedEffect = new SlowingCreepEffect(SPEED_FACTOR[level]);
-					speedEffect.SetMaxAge(SPEED_EFFECT_INTERVAL[level]);
+					speedEffect.SetMaxAge(SPEED_EFFECT_DURATION[level]);
 					creep.AddCreepEffect(speedEffect);
 				}
 			}

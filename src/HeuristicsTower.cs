@@ -310,9 +310,9 @@ public class HeuristicsTower : AimingTower
 			}
 			
 			//hit itended target
-			bool hitResult2 = _selectedTarget.Hit(DAMAGE[level], 0);
+			bool targetKilled = _selectedTarget.Hit(DAMAGE[level], 0);
 			// A kill clears the target, so the next idle frame selects a new one.
-			if(hitResult2)
+			if(targetKilled)
 			{
 				kills ++;
 				_selectedTarget = null;
