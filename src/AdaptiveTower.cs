@@ -140,7 +140,7 @@ public class AdaptiveTower : AimingTower {
         
         base.SetState(state);
         
-        if(state == BaseTower.STATE_ACTIVE) {
+        if(state == BaseTower.STATE_FIRING) {
             beamSprite.isVisible = true;
             glareSprite.isVisible = true;
             splashSprite.isVisible = true;
@@ -156,20 +156,20 @@ public class AdaptiveTower : AimingTower {
         stateElapsed += seconds;
     
         switch(state) {
-            case BaseTower.STATE_IDLE:
+            case BaseTower.STATE_READY:
                 SelectTarget();
                 
                 if(_selectedTarget != null) {
-                    SetState(BaseTower.STATE_ACTIVE);
+                    SetState(BaseTower.STATE_FIRING);
                 }
             
                 break;
                 
-            case BaseTower.STATE_ACTIVE:
+            case BaseTower.STATE_FIRING:
                 SelectTarget();
                 
                 if(_selectedTarget == null) {
-                    SetState(BaseTower.STATE_IDLE);
+                    SetState(BaseTower.STATE_READY);
                 }
                 
                 break;
@@ -181,7 +181,7 @@ public class AdaptiveTower : AimingTower {
                 // The turret art is updated only once the upgrade delay has passed, not when level
                 // changes.
                 if(stateElapsed > BaseTower.UPGRADE_TIME[level]) {
-                    SetState(BaseTower.STATE_IDLE);
+                    SetState(BaseTower.STATE_READY);
                     turretSprite.element = TURRET_ATLAS_ELEMENTS[level];
                 }
                 
@@ -189,21 +189,21 @@ public class AdaptiveTower : AimingTower {
                 
             case BaseTower.STATE_SELLING:
                 if(stateElapsed > BaseTower.SELL_TIME) {
-                    SetState(BaseTower.STATE_REMOVE);
+                    SetState(BaseTower.STATE_SOLD);
                 }
                 
                 break;
                 
-            case BaseTower.STATE_REMOVE:
+            case BaseTower.STATE_SOLD:
             default:
                 return;
         }
         
-        if(state == BaseTower.STATE_ACTIVE) {
+        if(state == BaseTower.STATE_FIRING) {
             Aim();
         }
         
-        if(state == BaseTower.STATE_ACTIVE) {
+        if(state == BaseTower.STATE_FIRING) {
             // Fires one hit per whole FIRING_TIME that has elapsed, keeping the remainder, so the
             // damage rate does not depend on frame rate. It stops early on a kill so a dead target
             // is never hit again.
@@ -223,13 +223,13 @@ public class AdaptiveTower : AimingTower {
                 if(targetKilled) {
                     kills++;
                     _selectedTarget = null;
-                    SetState(BaseTower.STATE_IDLE);
+                    SetState(BaseTower.STATE_READY);
                     break;
                 }
             }
         }
         
-        if(state == BaseTower.STATE_ACTIVE) {
+        if(state == BaseTower.STATE_FIRING) {
             // Only reached with a live target, since a kill above leaves the state idle.
             float distance = Vector2Utils.DistanceBetweenPoints(_centrePoint, _selectedTarget.centrePoint) * UIConstants.BOARD_TILE_SIZE;
         
@@ -265,10 +265,10 @@ public class AdaptiveTower : AimingTower {
                 proportion = stateElapsed / BaseTower.SELL_TIME;
                 break;
                 
-            case BaseTower.STATE_IDLE:
-            case BaseTower.STATE_ACTIVE:
+            case BaseTower.STATE_READY:
+            case BaseTower.STATE_FIRING:
             case BaseTower.STATE_PLACING:
-            case BaseTower.STATE_REMOVE:
+            case BaseTower.STATE_SOLD:
             default:
                 break;
         }
@@ -334,8 +334,8 @@ public class AdaptiveTower : AimingTower {
     public override void Load(Serializer serializer, string keyPrefix) {
         base.Load(serializer, keyPrefix);
         
-        if(state == BaseTower.STATE_ACTIVE) {
-            if(state == BaseTower.STATE_ACTIVE) {
+        if(state == BaseTower.STATE_FIRING) {
+            if(state == BaseTower.STATE_FIRING) {
                 beamSprite.isVisible = true;
                 glareSprite.isVisible = true;
                 splashSprite.isVisible = true;

@@ -11,11 +11,7 @@ public abstract class BaseTower : Serializable, Tower {
 	public const int STATE_UPGRADING = 3;
 	public const int STATE_SELLING = 4;
 	public const int STATE_SOLD = 5;
-	// Other towers' names for the same states. Placing is a state no tower on the board takes.
-	public const int STATE_IDLE = STATE_READY;
-	public const int STATE_ACTIVE = STATE_FIRING;
-	public const int STATE_REMOVE = STATE_SOLD;
-	public const int STATE_SELLING_FINISHED = STATE_SOLD;
+	// Placing is a state no tower on the board takes.
 	public const int STATE_PLACING = 6;
 	
 	public static FSpriteAnimation BASE_READY_ANIMATION;

@@ -198,7 +198,7 @@ public class EMPTower : BaseTower
 		
 		switch (state)
 		{
-		case STATE_IDLE:
+		case STATE_READY:
 			//do nothing
 			break;
 		case STATE_FIRING:
@@ -206,7 +206,7 @@ public class EMPTower : BaseTower
 			{
 				// Going straight to the selling-finished state is what removes the tower after its
 				// single pulse.
-				SetState(STATE_SELLING_FINISHED);
+				SetState(STATE_SOLD);
 				
 				ParticleUtils.AddCreepDeathParticles(UIConstants.BOARD_POS.x + _centrePoint.x * UIConstants.BOARD_TILE_SIZE,
 				                                     UIConstants.BOARD_POS.y + _centrePoint.y * UIConstants.BOARD_TILE_SIZE, 1.0f);
@@ -220,13 +220,13 @@ public class EMPTower : BaseTower
 			// changes before this state ends.
 			if (stateElapsed > BaseTower.UPGRADE_TIME[level])
 			{
-				SetState(STATE_IDLE);
+				SetState(STATE_READY);
 			}
 			break;
 		case STATE_SELLING:
 			break;
 		// Nothing is updated or animated once finished, including the shockwave and bubbles.
-		case STATE_SELLING_FINISHED:
+		case STATE_SOLD:
 		default:
 			return;
 		}
@@ -314,7 +314,7 @@ public class EMPTower : BaseTower
 		case STATE_SELLING:
 			prop = stateElapsed / FIRING_TIME;
 			break;
-		case STATE_IDLE:
+		case STATE_READY:
 		case STATE_RELOADING:
 		default:
 			//do nothing

@@ -162,7 +162,7 @@ public class FirewallTower : AimingTower
 		
 		switch (state)
 		{
-		case STATE_IDLE:
+		case STATE_READY:
 			//do nothing - just selecting a new targuet (possibly)
 			break;
 		case STATE_FIRING:
@@ -174,13 +174,13 @@ public class FirewallTower : AimingTower
 		case STATE_RELOADING:
 			if (stateElapsed >= RELOAD_TIME[level])
 			{
-				SetState(STATE_IDLE);
+				SetState(STATE_READY);
 			}
 			break;
 		case STATE_UPGRADING:
 			if (stateElapsed >= BaseTower.UPGRADE_TIME[level])
 			{
-				SetState(STATE_IDLE);
+				SetState(STATE_READY);
 				// Resets the turret image after upgrading, in case the level changed without going
 				// through the setter.
 				turretSprite.element = TURRET_ATLAS_ELEMENTS[level];
@@ -189,27 +189,27 @@ public class FirewallTower : AimingTower
 		case STATE_SELLING:
 			if (stateElapsed >= BaseTower.SELL_TIME)
 			{
-				SetState(STATE_SELLING_FINISHED);
+				SetState(STATE_SOLD);
 			}
 			break;
-		case STATE_SELLING_FINISHED:
+		case STATE_SOLD:
 		default:
 			return;
 		}
 			
-		if (state == STATE_IDLE)
+		if (state == STATE_READY)
 		{
 			SelectTarget();
 		}
 		
-		if (state == STATE_IDLE || state == STATE_RELOADING)
+		if (state == STATE_READY || state == STATE_RELOADING)
 		{
 			Aim();
 		}
 		
 		// Fires only when the target is alive; the hits are applied once, at the moment firing
 		// starts, not over the whole beam duration.
-		if (state == STATE_IDLE && _selectedTarget != null && _selectedTarget.GetState() != BaseCreep.STATE_DEAD)
+		if (state == STATE_READY && _selectedTarget != null && _selectedTarget.GetState() != BaseCreep.STATE_DEAD)
 		{
 			SetState(STATE_FIRING);
 			beamAnimator.Rewind();
@@ -285,7 +285,7 @@ public class FirewallTower : AimingTower
 		case STATE_SELLING:
 			prop = stateElapsed / BaseTower.SELL_TIME;
 			break;
-		case STATE_IDLE:
+		case STATE_READY:
 		default:
 			//do nothing
 			break;

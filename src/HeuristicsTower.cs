@@ -210,7 +210,7 @@ public class HeuristicsTower : AimingTower
 		
 		switch(state)
 		{
-			case STATE_IDLE:
+			case STATE_READY:
 				break;
 			case STATE_FIRING:
 				// The swap to the reloading animator comes after SetState, so the new state's
@@ -225,7 +225,7 @@ public class HeuristicsTower : AimingTower
 			case STATE_RELOADING:
 				if(stateElapsed > RELOAD_TIME[level])
 				{
-					SetState(STATE_IDLE);
+					SetState(STATE_READY);
 					firingReloadingAnimator.SkipToEnd();
 				}
 				break;
@@ -234,7 +234,7 @@ public class HeuristicsTower : AimingTower
 				// is cleared so it is chosen again at the new range.
 				if(stateElapsed > UPGRADE_TIME[level])
 				{
-					SetState(STATE_IDLE);
+					SetState(STATE_READY);
 					firingReloadingAnimator = turretReloadingAnimator;
 					firingReloadingAnimator.SkipToEnd();
 					turretSprite.element = TURRET_ATLAS_ELEMENTS[level];
@@ -253,19 +253,19 @@ public class HeuristicsTower : AimingTower
 				return;
 		}
 		
-		if(state == STATE_IDLE)
+		if(state == STATE_READY)
 		{
 			SelectTarget();
 		}
 		
-		if(state == STATE_IDLE || state == STATE_RELOADING)
+		if(state == STATE_READY || state == STATE_RELOADING)
 		{
 			Aim();
 		}
 		
 		// A target that is already dead is not fired at. The tower stays idle and reselects on a
 		// later frame.
-		if(state == STATE_IDLE && _selectedTarget != null && _selectedTarget.GetState() != BaseCreep.STATE_DEAD)
+		if(state == STATE_READY && _selectedTarget != null && _selectedTarget.GetState() != BaseCreep.STATE_DEAD)
 		{
 			SetState(STATE_FIRING);
 			
@@ -372,7 +372,7 @@ public class HeuristicsTower : AimingTower
 			case STATE_SELLING:
 				proportion = stateElapsed / SELL_TIME;
 				break;
-			case STATE_IDLE:
+			case STATE_READY:
 			case STATE_SOLD:
 			default:
 				break;

@@ -126,7 +126,7 @@ public class MD5HashTower : BaseTower
 		
 		switch(state)
 		{
-			case STATE_IDLE:
+			case STATE_READY:
 				break;
 			case STATE_FIRING:
 				if(stateElapsed > FIRING_TIME)
@@ -137,13 +137,13 @@ public class MD5HashTower : BaseTower
 			case STATE_RELOADING:
 				if(stateElapsed > RELOAD_TIME[level])
 				{
-					SetState(STATE_IDLE);
+					SetState(STATE_READY);
 				}
 				break;
 			case STATE_UPGRADING:
 				if(stateElapsed > UPGRADE_TIME[level])
 				{
-					SetState(STATE_IDLE);
+					SetState(STATE_READY);
 					_selectedTarget = null;
 					turretSprite.element = TURRET_ATLAS_ELEMENTS[level];
 				}
@@ -161,7 +161,7 @@ public class MD5HashTower : BaseTower
 		
 		// The tower fires only while idle, and it hits every live creep within RANGE at once with
 		// full damage.
-		if(state == STATE_IDLE)
+		if(state == STATE_READY)
 		{
 			//clear the list
 			hitCreepList.Clear();
@@ -262,7 +262,7 @@ public class MD5HashTower : BaseTower
 			case STATE_SELLING:
 				proportion = stateElapsed / SELL_TIME;
 				break;
-			case STATE_IDLE:
+			case STATE_READY:
 			case STATE_SOLD:
 			default:
 				break;

@@ -128,7 +128,7 @@ public class RechargerTower : BaseTower
 		
 		switch(state)
 		{
-			case STATE_IDLE:
+			case STATE_READY:
 				// The tower never waits idle and goes straight into charging.
 				SetState(STATE_RELOADING);
 				break;
@@ -193,7 +193,7 @@ public class RechargerTower : BaseTower
 		float proportion = 1;
 		switch(state)
 		{
-			case STATE_IDLE:
+			case STATE_READY:
 			case STATE_FIRING:
 				break;
 			case STATE_RELOADING:
