@@ -13,7 +13,6 @@ public class FAtlasElement
 
 public class FFont
 {
-	public string name;
 	public float lineHeight;
 	internal Dictionary<char, float> advances = new Dictionary<char, float>();
 
@@ -69,7 +68,6 @@ public class FAtlasManager
 	public void LoadFont(string name, string elementName, string configPath, float offsetX, float offsetY)
 	{
 		FFont font = new FFont();
-		font.name = name;
 		foreach (string line in ReadLines(configPath))
 		{
 			string[] parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
